@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class GrayButton : MonoBehaviour
+{
+	public tk2dBaseSprite sprite;
+
+	private bool mGrayed;
+
+	public bool grayed
+	{
+		get
+		{
+			return mGrayed;
+		}
+		// Grayed true shows "BtnOrange", false shows "btn_unactive"; the sprite must contain both
+		// names.
+		set
+		{
+			mGrayed = value;
+			if (!value)
+			{
+				sprite.SetSprite(sprite.GetSpriteIdByName("btn_unactive"));
+			}
+			else
+			{
+				sprite.SetSprite(sprite.GetSpriteIdByName("BtnOrange"));
+			}
+		}
+	}
+
+	private void Start()
+	{
+	}
+}

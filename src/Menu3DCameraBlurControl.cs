@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or logic; the component only marks the object it is attached to.
+/// </summary>
+public class Menu3DCameraBlurControl : MonoBehaviour
+{
+    public Menu3DCameraBlurControl()
+    {
+    }
+}
