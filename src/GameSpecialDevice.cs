@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-using DankoKozar.Unity.Utils;
+using GalreNor.Unity.Utils;
 using UnityEngine;
 using System.Collections.Generic;
 

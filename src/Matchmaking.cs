@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
-using DankoKozar.Unity.Utils;
+using GalreNor.Unity.Utils;
 
 public class Matchmaking : MonoBehaviour {
 

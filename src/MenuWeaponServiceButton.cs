@@ -166,7 +166,7 @@ public class MenuWeaponServiceButton : MonoBehaviour {
 					// buying replaces it.
 					if(curw.handling_leftuses > 0) {
 						YesNoDialog dlg = DialogCamera.Instance.CreateDailog<YesNoDialog>();
-						dlg.Init(Localization.GetTranslationForWord(Localization.GetWord("OTHER_SERVICE_HEADER")), Localization.GetTranslationForWord(Localization.GetWord("OTHER_SERVICE_MESSAGE")), BuyHandle);
+						dlg.Init(Localization.GetTranslationForWord(Localization.GetWord("OTHER_SERVICE_HEADER")), Localization.GetTranslationForWord(Localization.GetWord("OTHER_SERVICE_MESSAGE")), BuyHandle, null);
 						dlg.Show();
 					} else {
 						BuyHandle();

@@ -1,0 +1,46 @@
+using System;
+using Sfs2X.Entities.Data;
+using UnityEngine;
+
+// The start: builds one of the game's scenes, runs it and prints what the screen shows.
+// dotnet run --project example -- menu | matchmaking | game
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string scene = args.Length > 0 ? args[0] : "menu";
+		Scenes.Begin();
+		switch (scene)
+		{
+			case "menu":
+				Menu();
+				break;
+			default:
+				Console.WriteLine("Unknown scene '" + scene + "'. Scenes: menu, matchmaking, game.");
+				return 1;
+		}
+		foreach (GameServer.Request request in Scenes.server.Requests)
+		{
+			Console.WriteLine("server received: " + request);
+		}
+		Scenes.server.Dispose();
+		return 0;
+	}
+
+	// The main menu: the server pushes a rating reward and the bonus dialog shows it.
+	private static void Menu()
+	{
+		Scenes.BuildMenu();
+		Scenes.Frames(10);
+		ISFSObject reward = SFSObject.NewInstance();
+		reward.PutInt("money_type", (int)Money.MoneyTypes.Crystals);
+		reward.PutInt("value", 50);
+		Scenes.server.Send("OnRatingReward", reward);
+		Scenes.FramesUntil(() => Scenes.ShownDialogs().Count > 0);
+		Scenes.Frames(5);
+		foreach (string dialog in Scenes.ShownDialogs())
+		{
+			Console.WriteLine("dialog " + dialog);
+		}
+	}
+}

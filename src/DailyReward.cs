@@ -1,0 +1,6 @@
+// One reward of the daily login calendar.
+public class DailyReward
+{
+	public int day;
+	public int event_type;
+}

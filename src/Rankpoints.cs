@@ -1,0 +1,5 @@
+// The logged-in player's rankpoints.
+public static class Rankpoints
+{
+	public static int Value;
+}

@@ -1,0 +1,37 @@
+// Stand-in for the outside TouchManager touch-input helper and its UITouch (the real helper is not available here).
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UITouch
+{
+	public int fingerId;
+
+	public Vector2 position;
+}
+
+// The fingers on the screen this frame; the host fills the list.
+public class TouchManager : MonoBehaviour
+{
+	public static TouchManager Instance;
+
+	// Host.Reset empties the scene without OnDestroy, so it clears the singleton here.
+	static TouchManager()
+	{
+		Engine.onReset += delegate { Instance = null; };
+	}
+
+	public List<UITouch> touches = new List<UITouch>();
+
+	private void Awake()
+	{
+		Instance = this;
+	}
+
+	private void OnDestroy()
+	{
+		if (Instance == this)
+		{
+			Instance = null;
+		}
+	}
+}

@@ -1,0 +1,34 @@
+// Stand-in for the 2D Toolkit UI plugin's tk2dUIManager (the real plugin is not available here).
+using UnityEngine;
+
+public class tk2dUIManager : MonoBehaviour
+{
+	public static tk2dUIManager Instance;
+
+	// Host.Reset empties the scene without OnDestroy, so it clears the singleton here.
+	static tk2dUIManager()
+	{
+		Engine.onReset += delegate { Instance = null; };
+	}
+
+	private bool m_InputEnabled = true;
+
+	public bool InputEnabled
+	{
+		get { return m_InputEnabled; }
+		set { m_InputEnabled = value; }
+	}
+
+	private void Awake()
+	{
+		Instance = this;
+	}
+
+	private void OnDestroy()
+	{
+		if (Instance == this)
+		{
+			Instance = null;
+		}
+	}
+}
