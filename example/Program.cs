@@ -14,17 +14,31 @@ public static class Program
 		{
 			case "menu":
 				Menu();
+				PrintRequests();
+				Scenes.Begin();
+				Scenes.RunRating();
+				break;
+			case "matchmaking":
+				Scenes.RunMatchmaking();
+				break;
+			case "game":
+				Scenes.RunGame();
 				break;
 			default:
 				Console.WriteLine("Unknown scene '" + scene + "'. Scenes: menu, matchmaking, game.");
 				return 1;
 		}
+		PrintRequests();
+		Scenes.server.Dispose();
+		return 0;
+	}
+
+	private static void PrintRequests()
+	{
 		foreach (GameServer.Request request in Scenes.server.Requests)
 		{
 			Console.WriteLine("server received: " + request);
 		}
-		Scenes.server.Dispose();
-		return 0;
 	}
 
 	// The main menu: the server pushes a rating reward and the bonus dialog shows it.

@@ -5,7 +5,7 @@ using UnityEngine;
 
 // The host's part: builds what the game's scenes and prefabs would hold, runs frames and reads
 // back what the screen shows. The tests use the same builders.
-public static class Scenes
+public static partial class Scenes
 {
 	public static GameServer server;
 	public static DialogCamera dialogCamera;
@@ -14,6 +14,7 @@ public static class Scenes
 	public static void Begin()
 	{
 		Host.Reset();
+		SocketServer.smartFox.Disconnect();
 		if (server != null)
 		{
 			server.Dispose();
@@ -119,13 +120,13 @@ public static class Scenes
 
 	private static void Panels(Menu menu)
 	{
-		Panel(menu.personalLeague, MenuRatingPersonal.Type.personal, MenuRatingPersonal.Areas.league);
-		Panel(menu.personalWeek, MenuRatingPersonal.Type.personal, MenuRatingPersonal.Areas.week);
-		Panel(menu.personalRoyal, MenuRatingPersonal.Type.personal, MenuRatingPersonal.Areas.weekRoyal);
-		Panel(menu.squadWeek, MenuRatingPersonal.Type.squad, MenuRatingPersonal.Areas.week);
-		Panel(menu.squadRoyal, MenuRatingPersonal.Type.squad, MenuRatingPersonal.Areas.weekRoyal);
-		Panel(menu.mercMyMercs, MenuRatingPersonal.Type.mercenary, MenuRatingPersonal.Areas.myMercs);
-		Panel(menu.mercMyContracts, MenuRatingPersonal.Type.mercenary, MenuRatingPersonal.Areas.contracts);
+		RatingPanel(menu.personalLeague, MenuRatingPersonal.Type.personal, MenuRatingPersonal.Areas.league, true);
+		RatingPanel(menu.personalWeek, MenuRatingPersonal.Type.personal, MenuRatingPersonal.Areas.week, true);
+		RatingPanel(menu.personalRoyal, MenuRatingPersonal.Type.personal, MenuRatingPersonal.Areas.weekRoyal, true);
+		RatingPanel(menu.squadWeek, MenuRatingPersonal.Type.squad, MenuRatingPersonal.Areas.week, true);
+		RatingPanel(menu.squadRoyal, MenuRatingPersonal.Type.squad, MenuRatingPersonal.Areas.weekRoyal, true);
+		RatingPanel(menu.mercMyMercs, MenuRatingPersonal.Type.mercenary, MenuRatingPersonal.Areas.myMercs, true);
+		RatingPanel(menu.mercMyContracts, MenuRatingPersonal.Type.mercenary, MenuRatingPersonal.Areas.contracts, true);
 	}
 
 	// A rating panel of the given list; its pinned cup row's backgrounds are sliced sprites.

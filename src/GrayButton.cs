@@ -12,12 +12,12 @@ public class GrayButton : MonoBehaviour
 		{
 			return mGrayed;
 		}
-		// Grayed true shows "BtnOrange", false shows "btn_unactive"; the sprite must contain both
+		// Grayed true shows "btn_unactive", false shows "BtnOrange"; the sprite must contain both
 		// names.
 		set
 		{
 			mGrayed = value;
-			if (!value)
+			if (value)
 			{
 				sprite.SetSprite(sprite.GetSpriteIdByName("btn_unactive"));
 			}

@@ -311,7 +311,7 @@ public class Matchmaking : MonoBehaviour {
 		
 		foreach (Texture2D c in camobundle.tex2D)
 		{
-			if(c.name.Contains(tuning.name)){
+			if(c != null && c.name.Contains(tuning.name)){
 				current_texture = c;
 				break;
 			}

@@ -748,14 +748,14 @@ public class MenuMapsScroll : MonoBehaviour
             // Schedule entries are HHMM in UTC. Example: 1430 means 14:30.
             int h = val / 100;
             int m = val % 100;
-            // A ratio of exactly 1 means the same hour as now, and a ratio above 1 means a later
-            // hour. The first entry later today is taken.
-            if ((h / (float)hourNow) == 1 && (m / (float)minuteNow) > 1)
+            // The first entry later today is taken: the same hour with a later minute, or a later
+            // hour (compared directly: a ratio to hourNow fails in hour 0).
+            if (h == hourNow && m > minuteNow)
             {
                 match_time = val;
                 break;
             }
-            else if ((h / (float)hourNow) > 1)
+            else if (h > hourNow)
             {
                 match_time = val;
                 break;

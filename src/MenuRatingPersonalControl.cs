@@ -552,6 +552,8 @@ public class MenuRatingPersonalControl : MonoBehaviour {
 		}
 
 		if (leaguebtn != null && leagueName != null) {
+			previousLeague.SetActive(SAUser.league != 0);
+			nextLeague.SetActive(SAUser.league != 3);
 			
 			// League numbers run 0 to 3, with 3 the top league. The top has no next league, and
 			// league 0 hides the previous league panel.

@@ -96,8 +96,7 @@ public class MenuWeaponService : MonoBehaviour
 			GrayButton gray = entry.GetComponent<GrayButton>();
 			if (gray != null)
 			{
-				// GrayButton shows the active look when grayed is true.
-				gray.grayed = CanBuy(weapon, Tunings.GetTuning(Tunings.TuningGroups.WeaponHandling, weapon.type, entry.handletype));
+				gray.grayed = !CanBuy(weapon, Tunings.GetTuning(Tunings.TuningGroups.WeaponHandling, weapon.type, entry.handletype));
 			}
 		}
 	}

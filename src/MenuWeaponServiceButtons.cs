@@ -136,6 +136,8 @@ public class MenuWeaponServiceButtons : MonoBehaviour {
 			menu = transform.parent.GetComponent<MenuWeaponService>();
 		}
 		
+		// The setters find their ValueBlock with GetComponentInChildren, which skips inactive objects.
+		btn.gameObject.SetActive(true);
 		switch(btn.buttonType) {
 			case MenuWeaponServiceButton.ButtonType.upgrade:
 				if(menu.item == MenuWeaponService.Items.handle) {

@@ -28,8 +28,10 @@ public class MercContractInfo : MonoBehaviour {
 	public GameObject borderX;
 	public tk2dSlicedSprite bkgd;
 	private float borderX_oldPos;
+	private float progressWidth;
 	
 	void Start() {	
+		progressWidth = progressBar.dimensions.x;
 		pointsGO.SetActive(false);
 		// Hidden when there is no contract; OnMercContractInfo shows it once a new one arrives.
 		block.SetActive(ServerData.HasActiveContract());
@@ -102,7 +104,7 @@ public class MercContractInfo : MonoBehaviour {
 			message.text = Localization.GetTranslationForWord(Localization.GetWord("MERC_CONTRACT_INFO_MESSAGE_1"));
 		}
 		
-		float width = progressBar.dimensions.x;
+		float width = progressWidth;
 		// Integer values are cast so the division keeps its fraction.
 		float percent = (float)ServerData.contract.progress / (float)ServerData.contract.goal;
 		

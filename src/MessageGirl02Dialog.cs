@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A message dialog: a header, a message and an OK button that closes it. The agreement dialog is
-/// one too; closing it records that the player agreed.
+/// A message dialog: a header, a message and an OK button that closes it.
 /// </summary>
 public class MessageGirl02Dialog : DialogBasic
 {
@@ -15,7 +14,7 @@ public class MessageGirl02Dialog : DialogBasic
 	public override void Start()
 	{
 		base.Start();
-		okButton.OnClick += OnOkClick;
+		okButton.OnClick += Hide;
 	}
 
 	public void SetHeader(string text)
@@ -31,15 +30,5 @@ public class MessageGirl02Dialog : DialogBasic
 		message.maxChars = text.Length;
 		message.text = text;
 		message.Commit();
-	}
-
-	private void OnOkClick()
-	{
-		if (priority == priorityAgreementDialog)
-		{
-			PlayerPrefs.SetString(PlayerPrefsKeys.AGREEMENT, "1");
-			PlayerPrefs.Save();
-		}
-		Hide();
 	}
 }

@@ -107,7 +107,7 @@ public class WeaponAnimationControl : MonoBehaviour
 		}
 			
         foreach (var t in selectedcamobundle.tex2D)
-            if (t.name.Contains(selectedcamo.name))
+            if (t != null && t.name.Contains(selectedcamo.name))
             {
                 tex = t;
                 break;

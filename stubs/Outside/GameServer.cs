@@ -176,15 +176,7 @@ public class GameServer : IDisposable
 		NetworkStream stream = client.GetStream();
 		while (true)
 		{
-			ISFSObject msg;
-			try
-			{
-				msg = SFSWire.Read(stream);
-			}
-			catch (Exception)
-			{
-				msg = null;
-			}
+			ISFSObject msg = SFSWire.Read(stream);
 			lock (m_Lock)
 			{
 				if (msg == null)

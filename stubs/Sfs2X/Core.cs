@@ -47,13 +47,20 @@ namespace Sfs2X.Core
 			stream.Flush();
 		}
 
-		// Blocks until a whole message arrives; null when the other side closed the connection.
+		// Blocks until a whole message arrives; null when the connection closed or broke.
 		public static ISFSObject Read(Stream stream)
 		{
-			byte[] head = ReadExactly(stream, 4);
-			if (head == null) return null;
-			byte[] body = ReadExactly(stream, BitConverter.ToInt32(head, 0));
-			return body == null ? null : SFSObject.NewFromBinaryData(body);
+			try
+			{
+				byte[] head = ReadExactly(stream, 4);
+				if (head == null) return null;
+				byte[] body = ReadExactly(stream, BitConverter.ToInt32(head, 0));
+				return body == null ? null : SFSObject.NewFromBinaryData(body);
+			}
+			catch (Exception)
+			{
+				return null;
+			}
 		}
 
 		private static byte[] ReadExactly(Stream stream, int count)

@@ -131,15 +131,7 @@ namespace Sfs2X
 		{
 			while (true)
 			{
-				ISFSObject msg;
-				try
-				{
-					msg = SFSWire.Read(stream);
-				}
-				catch (Exception)
-				{
-					msg = null;
-				}
+				ISFSObject msg = SFSWire.Read(stream);
 				if (msg == null) break;
 				lock (m_Lock)
 				{

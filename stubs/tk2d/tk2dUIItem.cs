@@ -29,13 +29,22 @@ public class tk2dUIItem : MonoBehaviour
 	// hidden or the UI manager has input turned off.
 	public void SimulateClick()
 	{
+		if (SimulateDown())
+		{
+			SimulateUp();
+		}
+	}
+
+	// A press held on the item (a drag starts so): down only; false when ignored, as a tap is.
+	public bool SimulateDown()
+	{
 		if (!gameObject.activeInHierarchy)
 		{
-			return;
+			return false;
 		}
 		if (tk2dUIManager.Instance != null && !tk2dUIManager.Instance.InputEnabled)
 		{
-			return;
+			return false;
 		}
 		m_Touch = new tk2dUITouch();
 		if (OnDown != null)
@@ -46,6 +55,12 @@ public class tk2dUIItem : MonoBehaviour
 		{
 			OnDownUIItem(this);
 		}
+		return true;
+	}
+
+	// Lifting the held press over the item: up, click, then release.
+	public void SimulateUp()
+	{
 		if (OnUp != null)
 		{
 			OnUp();
