@@ -23,7 +23,7 @@ public class LoadingBundle : MonoBehaviour
 
 	public void Download()
 	{
-		StartCoroutine(DownloadBundle(BundleName()));
+		StartCoroutine(DownloadBundle(BundleName(formData)));
 	}
 
 	IEnumerator DownloadBundle(string bundleName)
@@ -62,7 +62,8 @@ public class LoadingBundle : MonoBehaviour
 		}
 	}
 
-	string BundleName()
+	// The bundle "dir/name" that the form data asks the content server for.
+	public static string BundleName(string formData)
 	{
 		string dir = string.Empty;
 		string name = string.Empty;

@@ -17,7 +17,7 @@ public class LoadingLevelBundle : MonoBehaviour
 
 	public void DownloadLevel()
 	{
-		StartCoroutine(DownloadLevelBundle(BundleName()));
+		StartCoroutine(DownloadLevelBundle(LoadingBundle.BundleName(formData)));
 	}
 
 	IEnumerator DownloadLevelBundle(string bundleName)
@@ -39,24 +39,5 @@ public class LoadingLevelBundle : MonoBehaviour
 		{
 			onDownloadComplete();
 		}
-	}
-
-	string BundleName()
-	{
-		string dir = string.Empty;
-		string name = string.Empty;
-		foreach (string pair in formData.Split('&'))
-		{
-			string[] kv = pair.Split('=');
-			if (kv[0] == "dir")
-			{
-				dir = kv[1];
-			}
-			else if (kv[0] == "name")
-			{
-				name = kv[1];
-			}
-		}
-		return dir + "/" + name;
 	}
 }
