@@ -17,6 +17,9 @@ public static class Program
 				PrintRequests();
 				Scenes.Begin();
 				Scenes.RunRating();
+				PrintRequests();
+				Scenes.Begin();
+				Scenes.RunMaps();
 				break;
 			case "matchmaking":
 				Scenes.RunMatchmaking();

@@ -198,6 +198,7 @@ public class MapsTests
 		// Each second the scroll reads the server's clock and asks for the bids at second 1 of a minute.
 		long minute = Util.GetUTCUnixTimeMSecs() / 60000 * 60000;
 		ServerClock(minute + 30000);
+		Scenes.server.ClearRequests();
 		Scenes.Frames(20);
 		Assert.Null(Scenes.server.WaitForRequest("WarGetBids", 300));
 		ServerClock(minute + 61100);
