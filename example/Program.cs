@@ -44,10 +44,13 @@ public static class Program
 		}
 	}
 
-	// The main menu: the server pushes a rating reward and the bonus dialog shows it.
+	// The main menu with its start-up objects (the agreement on a first run, the notes after an
+	// update): the server pushes a rating reward and the bonus dialog shows it.
 	private static void Menu()
 	{
 		Scenes.BuildMenu();
+		Host.Prefab<GameAgreement>("GameAgreement");
+		Host.Prefab<WhatsNew>("WhatsNew");
 		Scenes.Frames(10);
 		ISFSObject reward = SFSObject.NewInstance();
 		reward.PutInt("money_type", (int)Money.MoneyTypes.Crystals);
