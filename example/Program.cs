@@ -20,6 +20,15 @@ public static class Program
 				PrintRequests();
 				Scenes.Begin();
 				Scenes.RunMaps();
+				PrintRequests();
+				Scenes.RunArmory();
+				PrintRequests();
+				Scenes.RunMerc();
+				PrintRequests();
+				Scenes.RunProfile();
+				PrintRequests();
+				Scenes.RunDialogs();
+				Scenes.RunUiHelpers();
 				break;
 			case "matchmaking":
 				Scenes.RunMatchmaking();

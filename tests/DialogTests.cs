@@ -5,26 +5,10 @@ using Xunit;
 
 public class DialogTests
 {
-	// The menu's dialog camera with the friends-search and gift prefabs too; balances as given.
 	private static void Begin(int dollars = 0, int crystals = 0)
 	{
 		Scenes.Begin();
-		Scenes.BuildDialogCamera();
-		Scenes.dialogCamera.dialogPrefabs.Add(Scenes.Asset<FriendsSearchDialog>("FriendsSearchDialog"));
-		Scenes.dialogCamera.dialogPrefabs.Add(Scenes.Asset<TransferGiftDialog>("TransferGiftDialog"));
-		SniperArena.inputType = SniperArena.InputType.mouse;
-		Money.Dollars = dollars;
-		Money.Cry = crystals;
-		SAUser.gift_dollars = 100;
-		SAUser.gift_crystals = 50;
-	}
-
-	private static T Open<T>() where T : DialogBasic
-	{
-		T dialog = Scenes.dialogCamera.CreateDailog<T>();
-		dialog.Show();
-		Scenes.Frames(3);
-		return dialog;
+		Scenes.BuildDialogs(dollars, crystals);
 	}
 
 	private static DialogBasic.State State(DialogBasic dialog)
@@ -131,7 +115,7 @@ public class DialogTests
 	public void FriendsSearchRejectsEmptyNonNumberAndTooLongIds()
 	{
 		Begin();
-		FriendsSearchDialog dialog = Open<FriendsSearchDialog>();
+		FriendsSearchDialog dialog = Scenes.OpenDialog<FriendsSearchDialog>();
 		foreach (string[] c in new[] { new[] { "", "Enter a player ID." }, new[] { "12a", "The ID must be a number." }, new[] { "9999999999", "The ID must be a number." } })
 		{
 			dialog.UserInput.Text = c[0];
@@ -145,7 +129,7 @@ public class DialogTests
 	public void GiftShowsTheLowerLimitsAndSendsWithAnEmptyField()
 	{
 		Begin(500, 20);
-		TransferGiftDialog dialog = Open<TransferGiftDialog>();
+		TransferGiftDialog dialog = Scenes.OpenDialog<TransferGiftDialog>();
 		Assert.Equal("Dollars: 100", dialog.dollarsText.text);
 		Assert.Equal("Crystals: 20", dialog.crystalsText.text);
 		dialog.dollarsInput.Text = "100";
@@ -159,7 +143,7 @@ public class DialogTests
 	public void GiftRejectsNonNumbersAndAmountsAboveAllowanceOrBalance()
 	{
 		Begin(500, 20);
-		TransferGiftDialog dialog = Open<TransferGiftDialog>();
+		TransferGiftDialog dialog = Scenes.OpenDialog<TransferGiftDialog>();
 		// Dollars 150 is within the balance but above the allowance; crystals 30 the reverse.
 		foreach (string[] c in new[] { new[] { "x", "0", "Enter a number." }, new[] { "0", "1.5", "Enter a number." }, new[] { "150", "0", "Not enough to send." }, new[] { "0", "30", "Not enough to send." } })
 		{
@@ -175,7 +159,7 @@ public class DialogTests
 	public void TerritoryBidAcceptsABidWithinCrystalsAndMinimum()
 	{
 		Begin(0, 100);
-		TerritoryBidDialog dialog = Open<TerritoryBidDialog>();
+		TerritoryBidDialog dialog = Scenes.OpenDialog<TerritoryBidDialog>();
 		dialog.crystalsMin = 10;
 		dialog.crystalsInput.Text = "50";
 		Assert.Equal(1, dialog.CheckEnteredNumber());
@@ -187,7 +171,7 @@ public class DialogTests
 	public void TerritoryBidReportsMinimumNonNumberAndShortCrystals()
 	{
 		Begin(0, 100);
-		TerritoryBidDialog dialog = Open<TerritoryBidDialog>();
+		TerritoryBidDialog dialog = Scenes.OpenDialog<TerritoryBidDialog>();
 		dialog.crystalsMin = 10;
 		dialog.crystalsInput.Text = "500";
 		Assert.Equal(-1, dialog.CheckEnteredNumber());

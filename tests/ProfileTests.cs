@@ -5,63 +5,22 @@ using Xunit;
 
 public class ProfileTests
 {
-	// The menu scene's link, cameras and navigator; player 5 looks at player's profile. The shame
-	// cup's dialog gets its localized cancel label.
 	private static void Setup(int player)
 	{
 		Scenes.Begin();
-		Scenes.Connect();
-		Scenes.BuildDialogCamera();
-		Host.Prefab<tk2dCamera>("tk2dCamera").tag = "GuiCamera";
-		Host.Prefab<MenuNavigator>("MenuNavigator");
-		GameObject label = new GameObject("Label");
-		label.transform.parent = Scenes.dialogCamera.dialogPrefabs.Find(p => p.name == "UnGooseDialog").GetComponent<YesNoDialog>().cancelbutton.transform;
-		label.AddComponent<tk2dTextMesh>();
-		label.AddComponent<LocalizationTextMesh>();
-		SAUser.USER_DB_ID = 5;
-		SAUser.goose = 0;
-		SAUser.achievements.stages = new List<int> { 3, 4 };
-		ProfileMenuElement.player = player;
-	}
-
-	// The profile root "ProfileMenuElement" holding the statistics page.
-	private static ProfileStatisticMenu Statistics()
-	{
-		ProfileMenuElement root = Host.Prefab<ProfileMenuElement>("ProfileMenuElement");
-		return Host.Prefab<ProfileStatisticMenu>("Statistic", false, delegate(ProfileStatisticMenu s)
-		{
-			s.Multiplier = 0.5f;
-			s.MedalOfEpic.gameObject.AddComponent<tk2dSprite>();
-			s.transform.parent = root.transform;
-		});
-	}
-
-	// The server's answer to the profile request; ints come in pairs of name and value.
-	private static void Answer(ISFSObject p, params object[] ints)
-	{
-		for (int i = 0; i < ints.Length; i += 2)
-		{
-			p.PutInt((string)ints[i], (int)ints[i + 1]);
-		}
-		p.PutInt("user_id", ProfileMenuElement.player);
-		PlayerProfile.user_id = -1;
-		Scenes.server.Send("GetPlayerProfile", p);
-		Assert.True(Scenes.FramesUntil(() => PlayerProfile.user_id == ProfileMenuElement.player));
-		Scenes.Frames(2);
+		Scenes.BuildProfile(player);
 	}
 
 	private static void Stats(int goose, int champions, int shots)
 	{
-		Answer(SFSObject.NewInstance(), "battles", 120, "wins", 70, "kills", 7, "headkills", 3, "shots", shots, "hits", 12,
-			"rating_pos", 15, "best_rating_pos", 4, "cup_1", 2, "cup_2", 1, "cup_4", 6, "cup_3", 3, "cup_3_counter", champions,
-			"merc_cup", 8, "goose", goose, "profile_views", 99, "achievements", 5);
+		Assert.True(Scenes.ProfileStats(goose, champions, shots));
 	}
 
 	[Fact]
 	public void StatisticsPageShowsTheProfile()
 	{
 		Setup(8);
-		ProfileStatisticMenu page = Statistics();
+		ProfileStatisticMenu page = Scenes.ProfileStatistics();
 		Stats(2, 3, 30);
 		Assert.Equal("battles=120 | wins=70 | kills=7 / 3 | shots=30 / 12 | accuracy=40% / 23% | achievements=Achievements: 5/7 | current_place=15"
 			+ " | best_place=4 | world_cup=2 | squad_cup=1/6 | champions_cup=^CFFB400FF3/3 | profile_views=99 | merc_cup_value=8 | shame_cup_value=2",
@@ -84,7 +43,7 @@ public class ProfileTests
 	{
 		Setup(5);
 		SAUser.goose = 1;
-		ProfileStatisticMenu page = Statistics();
+		ProfileStatisticMenu page = Scenes.ProfileStatistics();
 		Stats(1, 2, 0);
 		Assert.Equal("0% / 0%", page.accuracy.text);
 		// The own goosed profile: grey champions counter and the disabled medal.
@@ -108,7 +67,7 @@ public class ProfileTests
 		SAUser.goose = 3;
 		ServerData.GOOSE_REMOVE_COST = 50;
 		Money.Cry = 100;
-		ProfileStatisticMenu page = Statistics();
+		ProfileStatisticMenu page = Scenes.ProfileStatistics();
 		Stats(3, 0, 30);
 		page.shame_cup_btn.SimulateClick();
 		Scenes.Frames(3);
@@ -137,22 +96,8 @@ public class ProfileTests
 	{
 		Setup(8);
 		PlayerPrefs.SetString("language_str", "de");
-		ISFSArray history = SFSArray.NewInstance();
-		// Noon UTC: 5 Mar 2021 to 20 Nov 2022, and 1 Jan 2023 still a member.
-		foreach (int[] h in new[] { new[] { 1614945600, 1668945600 }, new[] { 1672574400, 0 } })
-		{
-			ISFSObject s = SFSObject.NewInstance();
-			s.PutUtfString("squad_name", "S" + h[0]);
-			s.PutInt("join", h[0]);
-			s.PutInt("leave", h[1]);
-			history.AddSFSObject(s);
-		}
-		ISFSObject p = SFSObject.NewInstance();
-		p.PutSFSArray("squad_history", history);
-		Answer(p);
-
-		ProfileSocialsSquadsMenu squads = Host.Prefab<ProfileSocialsSquadsMenu>("Squads", false,
-			s => s.squadprefab = Host.Prefab<ProfileSocialsSquadsElement>("SquadRow", true, e => e.Multiplier = 0.5f).gameObject);
+		Assert.True(Scenes.ProfileSquadHistory());
+		ProfileSocialsSquadsMenu squads = Scenes.ProfileSquads();
 		Scenes.Frames(2);
 		Assert.True(squads.loadinggo.activeSelf);
 		Assert.Equal(0, squads.scroll.contentContainer.transform.childCount);
@@ -175,7 +120,7 @@ public class ProfileTests
 	public void SquadButtonOpensTheSquadPageOrGoesBackToIt()
 	{
 		Setup(8);
-		Answer(SFSObject.NewInstance(), "squad_id", 12);
+		Assert.True(Scenes.ProfileAnswer(SFSObject.NewInstance(), "squad_id", 12));
 		MenuNavigator nav = Object.FindObjectOfType<MenuNavigator>();
 		MenuElements profile = Host.Prefab<MenuElements>("ProfileMenu");
 		MenuElements squad = Host.Prefab<MenuElements>("SquadMenu");

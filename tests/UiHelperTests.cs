@@ -3,15 +3,6 @@ using Xunit;
 
 public class UiHelperTests
 {
-	// A root sprite object of 100 x 100 units times the given scale, at the given position.
-	private static GameObject Owner(float x, float y, float scaleX = 1f, float scaleY = 1f)
-	{
-		tk2dSprite sprite = Host.Prefab<tk2dSprite>("Owner");
-		sprite.scale = new Vector3(scaleX, scaleY, 1f);
-		sprite.transform.localPosition = new Vector3(x, y, 0f);
-		return sprite.gameObject;
-	}
-
 	[Fact]
 	public void AlignFamilyPlacesEachObjectFromItsOwnersBounds()
 	{
@@ -25,13 +16,13 @@ public class UiHelperTests
 		half.GetComponentInChildren<tk2dBaseSprite>().scale = new Vector3(3f, 1f, 1f);
 		half.transform.localPosition = new Vector3(5f, 7f, 1f);
 		// The owner's top-left corner, keeping the start offset to it.
-		GameObject owner = Owner(10f, 20f);
+		GameObject owner = Scenes.Owner(10f, 20f);
 		GUIAlignWithAnchor anchor = Host.Prefab<GUIAlignWithAnchor>("Anchor", false, a => { a.owner = owner; a.ownerAnchor = new Vector2(0f, 1f); });
 		anchor.transform.localPosition = new Vector3(4f, 6f, 3f);
 		// Owner position minus extents, plus the anchor share of the size (bottom-right), minus localPosition.
 		GUIAlignWithAnchor2 anchor2 = Host.Prefab<GUIAlignWithAnchor2>("Anchor2", false, a =>
 		{
-			a.owner = Owner(10f, 20f, 1f, 0.5f);
+			a.owner = Scenes.Owner(10f, 20f, 1f, 0.5f);
 			a.ownerAnchor = new Vector2(1f, 0f);
 			a.localPosition = new Vector3(5f, 5f, 2f);
 		});
@@ -98,8 +89,8 @@ public class UiHelperTests
 	public void RankRowNamesTheRankSetsItsIconsAndDropsTheSeparator()
 	{
 		Scenes.Begin();
-		RankItemRow row = Row(3);
-		RankItemRow small = Row(2);
+		RankItemRow row = Scenes.RankRow(3);
+		RankItemRow small = Scenes.RankRow(2);
 		new GameObject("Separator").transform.parent = row.transform;
 		row.SetRankName(4, "");
 		row.SetRankIcons(new string[] { "rank_a", null, "rank_c" });
@@ -113,21 +104,6 @@ public class UiHelperTests
 		Assert.Equal("True,False,True", string.Join(",", System.Array.ConvertAll(row.rankIcons, i => i.GetComponent<Renderer>().enabled)));
 		Assert.All(small.rankIcons, i => Assert.False(i.GetComponent<Renderer>().enabled));
 		Assert.True(row.transform.Find("Separator") == null);
-	}
-
-	// A row with the given number of hidden icon slots.
-	private static RankItemRow Row(int slots)
-	{
-		return Host.Prefab<RankItemRow>("Row", false, r =>
-		{
-			r.rankIcons = new tk2dSprite[slots];
-			for (int i = 0; i < slots; i++)
-			{
-				r.rankIcons[i] = new GameObject("Icon" + i).AddComponent<tk2dSprite>();
-				r.rankIcons[i].transform.parent = r.transform;
-				r.rankIcons[i].GetComponent<Renderer>().enabled = false;
-			}
-		});
 	}
 
 	[Fact]
