@@ -46,16 +46,7 @@ public class RatingPlayerRow : MonoBehaviour
 	public string contractWorkTime;
 	public string swap_name;
 
-	float progressWidth;
 	bool buttonsHooked;
-
-	void Awake()
-	{
-		if (progressBar != null)
-		{
-			progressWidth = progressBar.dimensions.x;
-		}
-	}
 
 	public void Setup()
 	{
@@ -84,17 +75,6 @@ public class RatingPlayerRow : MonoBehaviour
 		if (cup_option)
 		{
 			cup.SetActive(true);
-		}
-
-		// The bar is drawn from its full width, held at 98% until the goal is reached.
-		if (points_goal > 0 && progressBar != null)
-		{
-			float percent = Mathf.Clamp01((float)points_progress / (float)points_goal);
-			if (percent > 0.98f && percent < 1f)
-			{
-				percent = 0.98f;
-			}
-			progressBar.dimensions = new Vector2(progressWidth * percent, progressBar.dimensions.y);
 		}
 
 		HookButtons();
