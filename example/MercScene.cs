@@ -30,23 +30,6 @@ public static partial class Scenes
 		Money.Cry = 5000;
 	}
 
-	// An SFSObject from pairs of key and value (int, long, bool, string or SFSObject).
-	public static ISFSObject Obj(params object[] kv)
-	{
-		ISFSObject o = SFSObject.NewInstance();
-		for (int i = 0; i < kv.Length; i += 2)
-		{
-			string k = (string)kv[i];
-			object v = kv[i + 1];
-			if (v is int) o.PutInt(k, (int)v);
-			else if (v is long) o.PutLong(k, (long)v);
-			else if (v is bool) o.PutBool(k, (bool)v);
-			else if (v is string) o.PutUtfString(k, (string)v);
-			else o.PutSFSObject(k, (ISFSObject)v);
-		}
-		return o;
-	}
-
 	// The server's answer to the merc's profile request; false if the game never took it.
 	public static bool MercProfile(int userId, bool active, int rankpoints, int squadId)
 	{

@@ -39,10 +39,7 @@ public static partial class Scenes
 	// game never took it.
 	public static bool ProfileAnswer(ISFSObject p, params object[] ints)
 	{
-		for (int i = 0; i < ints.Length; i += 2)
-		{
-			p.PutInt((string)ints[i], (int)ints[i + 1]);
-		}
+		Put(p, ints);
 		p.PutInt("user_id", ProfileMenuElement.player);
 		PlayerProfile.user_id = -1;
 		server.Send("GetPlayerProfile", p);

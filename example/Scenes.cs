@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using Sfs2X.Entities.Data;
 using UnityEngine;
 
 // The host's part: builds what the game's scenes and prefabs would hold, runs frames and reads
@@ -137,6 +138,28 @@ public static partial class Scenes
 		panel.myratingcup.BlackBG.AddComponent<tk2dSlicedSprite>();
 		panel.myratingcup.fill.AddComponent<tk2dSlicedSprite>();
 		return panel;
+	}
+
+	// An SFSObject from pairs of key and value (int, long, bool, string or SFSObject).
+	public static ISFSObject Obj(params object[] kv)
+	{
+		return Put(SFSObject.NewInstance(), kv);
+	}
+
+	// Adds pairs of key and value to an SFSObject, which it returns.
+	public static ISFSObject Put(ISFSObject o, params object[] kv)
+	{
+		for (int i = 0; i < kv.Length; i += 2)
+		{
+			string k = (string)kv[i];
+			object v = kv[i + 1];
+			if (v is int) o.PutInt(k, (int)v);
+			else if (v is long) o.PutLong(k, (long)v);
+			else if (v is bool) o.PutBool(k, (bool)v);
+			else if (v is string) o.PutUtfString(k, (string)v);
+			else o.PutSFSObject(k, (ISFSObject)v);
+		}
+		return o;
 	}
 
 	// The dialogs on screen, each with the texts it shows.

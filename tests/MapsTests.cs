@@ -134,11 +134,7 @@ public class MapsTests
 		ISFSObject item = SFSObject.NewInstance();
 		item.PutInt("id", 1);
 		item.PutInt("bid_up", 200 + ++s_Sent);
-		for (int i = 0; i < t1.Length; i += 2)
-		{
-			if (t1[i + 1] is string) item.PutUtfString((string)t1[i], (string)t1[i + 1]);
-			else item.PutInt((string)t1[i], (int)t1[i + 1]);
-		}
+		Scenes.Put(item, t1);
 		ISFSArray list = SFSArray.NewInstance();
 		list.AddSFSObject(item);
 		ISFSObject data = SFSObject.NewInstance();
@@ -240,10 +236,7 @@ public class MapsTests
 	{
 		ISFSObject data = SFSObject.NewInstance();
 		data.PutLong("server_time", Util.GetUTCUnixTimeMSecs() / 86400000 * 86400000 + (long)TimeSpan.Parse(time).TotalMilliseconds);
-		for (int i = 0; i < fields.Length; i += 2)
-		{
-			data.PutInt((string)fields[i], (int)fields[i + 1]);
-		}
+		Scenes.Put(data, fields);
 		string name = "Grey" + ++s_Info;
 		data.PutUtfString("reg_user_name", name);
 		Scenes.server.Send("TournamentGetInfo", data);

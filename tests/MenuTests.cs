@@ -15,22 +15,7 @@ public class MenuTests
 	// A push of key/value pairs (int, long, bool, string or ISFSObject values).
 	private static void Push(string command, params object[] args)
 	{
-		Push(command, Data(args));
-	}
-
-	private static ISFSObject Data(params object[] args)
-	{
-		ISFSObject data = SFSObject.NewInstance();
-		for (int i = 0; i < args.Length; i += 2)
-		{
-			string key = (string)args[i];
-			if (args[i + 1] is int) data.PutInt(key, (int)args[i + 1]);
-			else if (args[i + 1] is long) data.PutLong(key, (long)args[i + 1]);
-			else if (args[i + 1] is bool) data.PutBool(key, (bool)args[i + 1]);
-			else if (args[i + 1] is string) data.PutUtfString(key, (string)args[i + 1]);
-			else data.PutSFSObject(key, (ISFSObject)args[i + 1]);
-		}
-		return data;
+		Push(command, Scenes.Obj(args));
 	}
 
 	// The menu scene with its start-up request answered, and no requests kept.
@@ -160,7 +145,7 @@ public class MenuTests
 		{
 			new GameObject("Row").transform.parent = list.scroll.contentContainer.transform;
 		}
-		Push("OnMercEmployerReward", Data());
+		Push("OnMercEmployerReward", Scenes.Obj());
 		Assert.True(Scenes.FramesUntil(() => Requests().Contains("SquadGetRatings(type=4)")));
 		Assert.Equal(new List<string> { "MercGetMercs()", "GetRatings(type=4)", "GetRatings(type=6)", "SquadGetRatings(type=4)" }, Requests());
 		Assert.Empty(MercContractBtnControl.my_active_mercs);
@@ -169,8 +154,8 @@ public class MenuTests
 
 		// The contract list is reloaded only for a mercenary.
 		Scenes.server.ClearRequests();
-		Push("OnMercContractInfo", Data());
-		Push("OnMercContractInfo", "mercenary", Data("active", true));
+		Push("OnMercContractInfo", Scenes.Obj());
+		Push("OnMercContractInfo", "mercenary", Scenes.Obj("active", true));
 		Assert.True(Scenes.FramesUntil(() => Requests().Contains("MercGetContracts()")));
 		Scenes.Frames(2);
 		Assert.Equal(new List<string> { "MercGetContracts()" }, Requests());

@@ -32,16 +32,6 @@ public class RatingTests
 		return Scenes.Rows(panel).ConvertAll(go => go.GetComponent<RatingPlayerRow>());
 	}
 
-	private static ISFSObject Put(ISFSObject entry, params object[] pairs)
-	{
-		for (int i = 0; i < pairs.Length; i += 2)
-		{
-			if (pairs[i + 1] is bool) entry.PutBool((string)pairs[i], (bool)pairs[i + 1]);
-			else entry.PutInt((string)pairs[i], (int)pairs[i + 1]);
-		}
-		return entry;
-	}
-
 	private static void Tap(tk2dUIItem button)
 	{
 		button.SimulateClick();
@@ -61,9 +51,9 @@ public class RatingTests
 		MenuRatingPersonal week = Screen(false).weekRating;
 		Assert.Equal(2, Next("GetRatings").Params.GetInt("type"));
 		Assert.True(Time.time >= 0.5f);
-		ISFSObject alpha = Put(Scenes.RatingEntry(1, "Alpha", 9000, 5, 2), "goose", 1, "cup_1", 2, "cup_3_counter", 5);
+		ISFSObject alpha = Scenes.Put(Scenes.RatingEntry(1, "Alpha", 9000, 5, 2), "goose", 1, "cup_1", 2, "cup_3_counter", 5);
 		alpha.PutUtfString("squad_name", "ab");
-		List<ISFSObject> list = new List<ISFSObject> { alpha, Put(Scenes.RatingEntry(2, "Beta", 8000, 6), "i_m", true, "ml", 1, "avatar_id", 1, "cup_1", -3, "cup_3_counter", 2) };
+		List<ISFSObject> list = new List<ISFSObject> { alpha, Scenes.Put(Scenes.RatingEntry(2, "Beta", 8000, 6), "i_m", true, "ml", 1, "avatar_id", 1, "cup_1", -3, "cup_3_counter", 2) };
 		for (int i = 3; i <= 8; i++)
 		{
 			list.Add(Scenes.RatingEntry(i, i == 7 ? "Me" : "P" + i, 9000 - i * 100, i == 7 ? 77 : i));
@@ -99,7 +89,7 @@ public class RatingTests
 		Assert.Equal(Color.yellow, screen.flagbtn.GetComponentInChildren<tk2dTextMesh>().color);
 		Assert.Equal(Color.white, screen.weekbtn.GetComponentInChildren<tk2dTextMesh>().color);
 		Next("CupGetRatings");
-		ISFSObject cup = Put(SFSObject.NewInstance(), "flag_id", 2);
+		ISFSObject cup = Scenes.Obj("flag_id", 2);
 		cup.PutIntArray("cups", new int[] { 3, 0 });
 		cup.PutLong("rankpoints", 5000);
 		Answer(screen.flagrating, "CupGetRatings", -1, cup);
@@ -239,7 +229,7 @@ public class RatingTests
 	private static void Status(MenuRatingPersonalControl screen, bool active, bool blackMark)
 	{
 		ISFSObject status = SFSObject.NewInstance();
-		status.PutSFSObject("mercenary", Put(SFSObject.NewInstance(), "active", active, "black_mark", blackMark));
+		status.PutSFSObject("mercenary", Scenes.Obj("active", active, "black_mark", blackMark));
 		Scenes.server.Send("MercStatus", status);
 		Assert.True(Scenes.FramesUntil(() => screen.joinMercBtn.gameObject.activeSelf));
 		Scenes.Frames(3);
@@ -258,7 +248,7 @@ public class RatingTests
 			"League 1 | League 2 150 000 < | Premier League > 1 500 000", "Premier League | League 1 1 500 000 < | -" };
 		foreach (int next in new[] { 3, 0, 2, 1 })
 		{
-			Scenes.server.Send("OnChangeLeague", Put(SFSObject.NewInstance(), "league", next));
+			Scenes.server.Send("OnChangeLeague", Scenes.Obj("league", next));
 			Assert.True(Scenes.FramesUntil(() => SAUser.league == next));
 			screen.gameObject.SetActive(false);
 			screen.gameObject.SetActive(true);
