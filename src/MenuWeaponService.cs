@@ -140,8 +140,6 @@ public class MenuWeaponService : MonoBehaviour
 		{
 			btn = buttons.requiredTuning;
 		}
-		// The button looks up its ValueBlock child while being filled, so it must be active then.
-		btn.gameObject.SetActive(true);
 		buttons.ShowButton(btn, text);
 	}
 }
