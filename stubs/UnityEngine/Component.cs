@@ -83,8 +83,6 @@ namespace UnityEngine
 				if (c.owner == this && c.methodName == methodName) c.finished = true;
 			}
 		}
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public sealed class Coroutine

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; }
 		public static float time { get { return (float)Engine.time; } }
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public enum KeyCode
@@ -33,7 +32,6 @@ namespace UnityEngine
 		private static readonly System.Random s_Random = new System.Random();
 
 		public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
 	}
 
 	public static class Debug
@@ -55,7 +53,6 @@ namespace UnityEngine
 	public enum SystemLanguage
 	{
 		English = 10,
-		Russian = 30,
 		Spanish = 34
 	}
 
