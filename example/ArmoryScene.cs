@@ -37,9 +37,7 @@ public static partial class Scenes
 	// button, a ValueBlock child) and a strip of handle entries 1-4 in a horizontal scroll area.
 	public static MenuWeaponService BuildArmory()
 	{
-		Connect();
-		BuildDialogCamera();
-		Host.Prefab<tk2dCamera>("tk2dCamera");
+		BuildMenuBase();
 		Host.Prefab<tk2dUIManager>("tk2dUIManager");
 		tk2dUIScrollableArea area = Host.Prefab<tk2dUIScrollableArea>("BottomArea");
 		area.scrollAxes = tk2dUIScrollableArea.Axes.XAxis;

@@ -8,10 +8,7 @@ public static partial class Scenes
 	// The menu scene's link, cameras and navigator, the hire dialog's prefab, one league; hiring open.
 	public static void BuildMerc()
 	{
-		Connect();
-		BuildDialogCamera();
-		Host.Prefab<tk2dCamera>("tk2dCamera");
-		Host.Prefab<MenuNavigator>("MenuNavigator");
+		BuildMenuBase();
 		dialogCamera.dialogPrefabs.Add(Asset<MercHireDialog>("MercHireDialog"));
 		ServerData.merc_leagues = new MercLeague[] { new MercLeague { min_time = 0, max_time = 48, points = 12345, cost = 1999 } };
 		ServerData.MERC_FISHING_TIME = 60;

@@ -9,10 +9,7 @@ public static partial class Scenes
 	// cup's dialog gets its localized cancel label.
 	public static void BuildProfile(int player)
 	{
-		Connect();
-		BuildDialogCamera();
-		Host.Prefab<tk2dCamera>("tk2dCamera").tag = "GuiCamera";
-		Host.Prefab<MenuNavigator>("MenuNavigator");
+		BuildMenuBase();
 		GameObject label = new GameObject("Label");
 		label.transform.parent = dialogCamera.dialogPrefabs.Find(p => p.name == "UnGooseDialog").GetComponent<YesNoDialog>().cancelbutton.transform;
 		label.AddComponent<tk2dTextMesh>();

@@ -46,7 +46,7 @@ public static partial class Scenes
 	// with the league names, the reward table and the countdowns.
 	public static MenuRatingPersonalControl BuildRatingScreen()
 	{
-		RatingBase();
+		BuildMenuBase();
 		return RatingControl("Personal", delegate(MenuRatingPersonalControl c)
 		{
 			RatingPanel(c.weekRating, MenuRatingPersonal.Type.personal, MenuRatingPersonal.Areas.week, true);
@@ -66,7 +66,7 @@ public static partial class Scenes
 	// my contracts, the hiring tab and the join button.
 	public static MenuRatingPersonalControl BuildMercScreen()
 	{
-		RatingBase();
+		BuildMenuBase();
 		Host.Prefab<NicknameDialogControl>("NicknameDialogControl");
 		return RatingControl("Mercenary", delegate(MenuRatingPersonalControl c)
 		{
@@ -89,13 +89,6 @@ public static partial class Scenes
 			c.alltimebtn = c.leaguebtn = c.regionbtn = c.flagbtn = c.TournamentBtn = c.weekRoyalbtn = null;
 			c.leaguerating = c.regionrating = c.flagrating = c.TournamentRating = null;
 		});
-	}
-
-	private static void RatingBase()
-	{
-		Connect();
-		BuildDialogCamera();
-		Host.Prefab<tk2dCamera>("tk2dCamera");
 	}
 
 	private static MenuRatingPersonalControl RatingControl(string name, Action<MenuRatingPersonalControl> panels)

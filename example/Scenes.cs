@@ -103,13 +103,20 @@ public static partial class Scenes
 		return bonus.gameObject;
 	}
 
-	// The menu scene: the server link, the dialog camera and the main menu with its rating panels.
-	public static Menu BuildMenu()
+	// What every page of the menu scene stands on: the server link, the dialog camera, the GUI
+	// camera and the menu navigator.
+	public static void BuildMenuBase()
 	{
 		Connect();
 		BuildDialogCamera();
-		Host.Prefab<tk2dCamera>("tk2dCamera");
+		Host.Prefab<tk2dCamera>("tk2dCamera").tag = "GuiCamera";
 		Host.Prefab<MenuNavigator>("MenuNavigator");
+	}
+
+	// The menu scene: the server link, the dialog camera and the main menu with its rating panels.
+	public static Menu BuildMenu()
+	{
+		BuildMenuBase();
 		Menu menu = Host.Prefab<Menu>("Menu", false, delegate(Menu m)
 		{
 			m.bonusDialogPrefab = BonusDialogPrefab();
