@@ -28,7 +28,7 @@ namespace UnityEngine
 				rotation = rot;
 				Vector3 ps = value != null ? value.lossyScale : Vector3.one;
 				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-				if (value != null) gameObject.isAsset = value.gameObject.isAsset;
+				if (value != null) Engine.MarkTree(gameObject, value.gameObject.isAsset);
 				bool now = gameObject.activeInHierarchy;
 				if (was != now)
 				{
