@@ -27,8 +27,6 @@ public class SocketServer : MonoBehaviour
 	private void Awake()
 	{
 		DontDestroyOnLoad(gameObject);
-		// The newest SocketServer is the only listener.
-		smartFox.RemoveAllEventListeners();
 		smartFox.AddEventListener(SFSEvent.CONNECTION, OnConnection);
 		smartFox.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
 		smartFox.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);

@@ -45,11 +45,6 @@ namespace Sfs2X
 			}
 		}
 
-		public void RemoveAllEventListeners()
-		{
-			lock (m_Lock) m_Listeners.Clear();
-		}
-
 		// Connects at once; the outcome is reported as a CONNECTION event ("success", "errorMessage")
 		// on the next ProcessEvents(). Events still queued from an earlier connection are dropped.
 		public void Connect(string host, int port)
