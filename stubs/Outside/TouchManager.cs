@@ -14,12 +14,6 @@ public class TouchManager : MonoBehaviour
 {
 	public static TouchManager Instance;
 
-	// Host.Reset empties the scene without OnDestroy, so it clears the singleton here.
-	static TouchManager()
-	{
-		Engine.onReset += delegate { Instance = null; };
-	}
-
 	public List<UITouch> touches = new List<UITouch>();
 
 	private void Awake()

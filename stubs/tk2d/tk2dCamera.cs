@@ -5,12 +5,6 @@ public class tk2dCamera : MonoBehaviour
 {
 	public static tk2dCamera Instance;
 
-	// Host.Reset empties the scene without OnDestroy, so it clears the singleton here.
-	static tk2dCamera()
-	{
-		Engine.onReset += delegate { Instance = null; };
-	}
-
 	private Vector2 m_TargetResolution = new Vector2(960f, 640f);
 
 	// The screen size in units (one unit per pixel).

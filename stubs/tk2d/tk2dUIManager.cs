@@ -5,12 +5,6 @@ public class tk2dUIManager : MonoBehaviour
 {
 	public static tk2dUIManager Instance;
 
-	// Host.Reset empties the scene without OnDestroy, so it clears the singleton here.
-	static tk2dUIManager()
-	{
-		Engine.onReset += delegate { Instance = null; };
-	}
-
 	private bool m_InputEnabled = true;
 
 	public bool InputEnabled
