@@ -138,15 +138,14 @@ public static partial class Scenes
 	// A list panel with its three row prefabs; the pinned rows are shaped like the prefabs.
 	public static MenuRatingPersonal RatingPanel(MenuRatingPersonal panel, MenuRatingPersonal.Type type, MenuRatingPersonal.Areas area, bool open)
 	{
-		Panel(panel, type, area);
+		panel.type = type;
+		panel.area = area;
 		panel.ratingrowprefab = Host.Prefab<RatingPlayerRow>("RatingRow", true, PlayerRow).gameObject;
 		panel.cupratingrowprefab = Host.Prefab<RatingCupRow>("RatingCupRow", true, CupRow).gameObject;
 		panel.squadratingrowprefab = Host.Prefab<RatingSquadRow>("RatingSquadRow", true, SquadRow).gameObject;
 		PlayerRow(panel.myrating);
 		CupRow(panel.myratingcup);
 		SquadRow(panel.myratingsquad);
-		panel.myratingcup.BlackBG.SetActive(false);
-		panel.myratingcup.fill.SetActive(false);
 		panel.gameObject.SetActive(open);
 		return panel;
 	}
@@ -167,11 +166,8 @@ public static partial class Scenes
 		Under(row.cup1, row.cup1Icon, row.cup1Value);
 		Under(row.cup2, row.cup2Icon, row.cup2Value);
 		Under(row.playerData.gameObject, row.flagicon, row.flagname);
-		if (row.BlackBG.GetComponent<tk2dSlicedSprite>() == null)
-		{
-			row.BlackBG.AddComponent<tk2dSlicedSprite>();
-			row.fill.AddComponent<tk2dSlicedSprite>();
-		}
+		row.BlackBG.AddComponent<tk2dSlicedSprite>();
+		row.fill.AddComponent<tk2dSlicedSprite>();
 		Hide(row.cup1, row.cup2, row.fill, row.BlackBG);
 	}
 

@@ -137,16 +137,6 @@ public static partial class Scenes
 		RatingPanel(menu.mercMyContracts, MenuRatingPersonal.Type.mercenary, MenuRatingPersonal.Areas.contracts, true);
 	}
 
-	// A rating panel of the given list; its pinned cup row's backgrounds are sliced sprites.
-	public static MenuRatingPersonal Panel(MenuRatingPersonal panel, MenuRatingPersonal.Type type, MenuRatingPersonal.Areas area)
-	{
-		panel.type = type;
-		panel.area = area;
-		panel.myratingcup.BlackBG.AddComponent<tk2dSlicedSprite>();
-		panel.myratingcup.fill.AddComponent<tk2dSlicedSprite>();
-		return panel;
-	}
-
 	// An SFSObject from pairs of key and value (int, long, bool, string or SFSObject).
 	public static ISFSObject Obj(params object[] kv)
 	{
