@@ -19,6 +19,14 @@ namespace UnityEngine
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
+		// A field-by-field copy, for an Object that is not part of a GameObject (a material, a texture).
+		internal Object CopyPlain()
+		{
+			Object copy = (Object)MemberwiseClone();
+			copy.destroyed = false;
+			return copy;
+		}
+
 		private static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -91,7 +99,7 @@ namespace UnityEngine
 			GameObject srcRoot = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
 			if (srcRoot == null)
 			{
-				Object copy = (Object)CopyPlain(original);
+				Object copy = original.CopyPlain();
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -192,14 +200,6 @@ namespace UnityEngine
 				return copy;
 			}
 			return v;
-		}
-
-		private static object CopyPlain(Object original)
-		{
-			MethodInfo clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-			Object copy = (Object)clone.Invoke(original, null);
-			copy.destroyed = false;
-			return copy;
 		}
 	}
 }
