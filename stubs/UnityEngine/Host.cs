@@ -133,7 +133,7 @@ namespace UnityEngine
 		// Stand-ins outside the engine clear their statics here.
 		internal static Action onReset;
 
-		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		internal static List<GameObject> SceneObjects()
 		{
@@ -165,9 +165,8 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.FullName + "." + name;
 			MethodInfo m;
-			if (methods.TryGetValue(key, out m)) return m;
+			if (methods.TryGetValue((type, name), out m)) return m;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -180,7 +179,7 @@ namespace UnityEngine
 				}
 				if (m != null) break;
 			}
-			methods[key] = m;
+			methods[(type, name)] = m;
 			return m;
 		}
 
