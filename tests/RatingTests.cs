@@ -170,6 +170,8 @@ public class RatingTests
 	[Fact]
 	public void MercButtonShowsMessageOrQuitBlackMarkAndJoinDialogs()
 	{
+		// A screen destroyed by a reset (as by a scene load) leaves no handler on the server link.
+		Screen(true);
 		MenuRatingPersonalControl screen = Screen(true);
 		tk2dTextMesh label = screen.joinMercBtn.GetComponentInChildren<tk2dTextMesh>();
 		SAUser.is_employer = true;

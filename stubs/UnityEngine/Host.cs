@@ -377,7 +377,8 @@ namespace UnityEngine
 			if (go != null)
 			{
 				if (go.activeInHierarchy) Deactivate(go);
-				DestroyTree(go);
+				DestroyTree(go, false);
+				DestroyTree(go, true);
 				if (go.transform.parent != null) go.transform.SetParentLocal(null);
 				return;
 			}
@@ -404,19 +405,21 @@ namespace UnityEngine
 			o.destroyed = true;
 		}
 
-		private static void DestroyTree(GameObject go)
+		// Sends OnDestroy through the whole tree first, then marks it destroyed: as in the engine,
+		// every object of the tree still exists while the tree's OnDestroy messages run.
+		private static void DestroyTree(GameObject go, bool mark)
 		{
-			foreach (Transform child in new List<Transform>(go.transform.children)) DestroyTree(child.gameObject);
-			foreach (Component c in go.components)
+			foreach (Transform child in new List<Transform>(go.transform.children)) DestroyTree(child.gameObject, mark);
+			foreach (Component c in new List<Component>(go.components))
 			{
 				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null && b.awoken && !b.destroyed)
+				if (!mark && b != null && b.awoken && !b.destroyed && behaviours.Remove(b))
 				{
 					Send(b, "OnDestroy");
-					behaviours.Remove(b);
 				}
-				c.destroyed = true;
+				if (mark) c.destroyed = true;
 			}
+			if (!mark) return;
 			go.destroyed = true;
 			allObjects.Remove(go);
 			pendingStarts.RemoveAll(delegate(MonoBehaviour b) { return b.gameObject == go; });
