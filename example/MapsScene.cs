@@ -99,13 +99,14 @@ public static partial class Scenes
 		return screen;
 	}
 
-	// The map select menu for a squad member on a day with a coop quest, seven territories at war
-	// and a tournament; prints each scroll's centred map and panel texts.
+	// The map select menu for a squad member on a day with a coop quest, eleven territories at war
+	// (the bid buttons need more than 20 carousel slots) and a tournament; prints each scroll's
+	// centred map and panel texts, then places a max bid on the centred territory.
 	public static void RunMaps()
 	{
 		Connect();
 		BuildDialogCamera();
-		string[] territories = { "T1", "T2", "T3", "T4", "T5", "T6", "T7" };
+		string[] territories = { "T1", "T2", "T3", "T4", "T5", "T6", "T7", "T8", "T9", "T10", "T11" };
 		BuildMapIcons(new string[] { "Map01", "Map02", "Map03", "Map04", "Map05", "Maptournament" }, territories);
 		ServerData.daily_quests["Map04"] = new DailyQuest { name = "Headshots", progress = 2, amount = 5, reward_type = "Crystals", reward_amount = 30 };
 		ServerData.tournament_schedule.AddRange(new int[] { 1000, 1900 });
@@ -118,7 +119,8 @@ public static partial class Scenes
 			War.territories[id] = new WarTerritory { name = territories[id - 1], owner_squad_name = "Owls", days_owned = id, income = 100 * id, min_bid = 50, bid_up = 120, max_cups = 100 };
 		}
 		MenuMapsScroll[] scrolls = { BuildMapsScroll(SniperArena.BattleMode.Coop, 5), BuildMapsScroll(SniperArena.BattleMode.SquadWar, territories.Length), BuildMapsScroll(SniperArena.BattleMode.SquadTournament, 2) };
-		FramesUntil(() => ContentServer.Requests.Count == 13 && ContentServer.Requests.TrueForAll((ContentRequest r) => r.isDone));
+		Money.Cry = 300;
+		FramesUntil(() => ContentServer.Requests.Count == 17 && ContentServer.Requests.TrueForAll((ContentRequest r) => r.isDone));
 		Frames(2);
 		foreach (MenuMapsScroll scroll in scrolls)
 		{
@@ -133,5 +135,13 @@ public static partial class Scenes
 			string[] maps = MapsScreen(scroll).TrimEnd('\n').Split('\n');
 			Console.WriteLine(scroll.name + ": " + maps.Length + " maps, centred " + Array.Find(maps, (string m) => m.StartsWith("*")).Substring(1) + panel);
 		}
+		scrolls[1].betMaxButton.GetComponent<tk2dUIItem>().SimulateClick();
+		Frames(5);
+		TerritoryBidDialog bid = UnityEngine.Object.FindObjectOfType<TerritoryBidDialog>();
+		Console.WriteLine("max bid: " + string.Join(" / ", ShownDialogs()) + " | prefilled " + bid.crystalsInput.Text + ", typed 150");
+		bid.crystalsInput.Text = "150";
+		bid.button.SimulateClick();
+		Frames(5);
+		server.WaitForRequest("WarBidUp");
 	}
 }

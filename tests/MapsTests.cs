@@ -162,6 +162,7 @@ public class MapsTests
 		Assert.Contains("*T1 nameMesh=North Ridge | squadControl=Owls | squadControlTime=1 day  | income=100 | cupsReqLabel=Required | cupsReqValue=10+\n", screen);
 		Assert.Contains("T2 nameMesh=Harbour | squadControl=Owls | squadControlTime=3 days  | income=200 | cupsReqLabel=Required | cupsReqValue=0\n", screen);
 		Assert.Contains("T3 nameMesh=Old Town | squadControl=Owls | squadControlTime=5 days  | income=300 | cupsReqLabel=Required | cupsReqValue=30 - 60\n", screen);
+		Assert.Contains("T11 nameMesh=Salt Marsh | ", screen);
 		Assert.NotNull(Scenes.server.WaitForRequest("WarGetBids"));
 		Assert.Equal("50 120 Attack No one", scroll.warBet.text + " " + scroll.warMaxBet.text + " " + scroll.attack_hold.text + " " + scroll.bid_squad.text);
 		Assert.True(scroll.betMaxButton.activeSelf);
