@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 // The map select menu of the menu scene: one MenuMapsScroll per battle mode with its map
 // templates, the icon downloaders and the icon bundles the content server holds.
@@ -64,6 +65,7 @@ public static partial class Scenes
 				map.darkerFull.color = new Color(0f, 0f, 0f, i == 0 ? 0f : 0.5f);
 				if (mode == SniperArena.BattleMode.Coop)
 				{
+					map.playButton.AddComponent<tk2dUIItem>();
 					map.playButton.AddComponent<LoadGameButton>().map = (SniperArena.GameNames)Enum.Parse(typeof(SniperArena.GameNames), s_CoopMaps[i % s_CoopMaps.Length]);
 				}
 				scroll.maps.Add(map.transform);
@@ -92,16 +94,29 @@ public static partial class Scenes
 		{
 			LoadGameButton play = map.GetComponentInChildren<LoadGameButton>();
 			tk2dSprite icon = map.transform.Find("SpriteFromTexture") != null ? map.transform.Find("SpriteFromTexture").GetComponent<tk2dSprite>() : null;
-			screen += (Mathf.Abs(map.transform.position.y - scroll.center.position.y) < 1f ? "*" : "")
+			screen += (IsCentred(scroll, map) ? "*" : "")
 				+ (play != null ? play.map.ToString() : map.territory_id > 0 ? "T" + map.territory_id : map.map_name)
 				+ (icon != null ? " icon=" + icon.CurrentSpriteName : "") + (Texts(map.gameObject).Length > 0 ? " " + Texts(map.gameObject) : "") + "\n";
 		}
 		return screen;
 	}
 
+	public static bool IsCentred(MenuMapsScroll scroll, MenuMapElement map)
+	{
+		return Mathf.Abs(map.transform.position.y - scroll.center.position.y) < 1f;
+	}
+
+	// The play button of the scroll's centred map.
+	public static tk2dUIItem CentredPlayButton(MenuMapsScroll scroll)
+	{
+		MenuMapElement centred = Array.Find(scroll.mapsParent.GetComponentsInChildren<MenuMapElement>(), (MenuMapElement map) => IsCentred(scroll, map));
+		return centred.GetComponentInChildren<LoadGameButton>().GetComponent<tk2dUIItem>();
+	}
+
 	// The map select menu for a squad member on a day with a coop quest, eleven territories at war
 	// (the bid buttons need more than 20 carousel slots) and a tournament; prints each scroll's
-	// centred map and panel texts, then places a max bid on the centred territory.
+	// centred map and panel texts, places a max bid on the centred territory and plays the centred
+	// coop map.
 	public static void RunMaps()
 	{
 		Connect();
@@ -143,5 +158,8 @@ public static partial class Scenes
 		bid.button.SimulateClick();
 		Frames(5);
 		server.WaitForRequest("WarBidUp");
+		CentredPlayButton(scrolls[0]).SimulateClick();
+		Console.WriteLine("play: map set " + SniperArena.gametoload + ", scene loading " + SceneManager.loadingScene);
+		Frames(1);
 	}
 }

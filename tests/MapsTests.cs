@@ -83,6 +83,18 @@ public class MapsTests
 	}
 
 	[Fact]
+	public void PlayButtonOfTheCentredMapLoadsItThroughMatchmaking()
+	{
+		Begin();
+		SniperArena.gametoload = SniperArena.GameNames.Map01;
+		MenuMapsScroll scroll = Scenes.BuildMapsScroll(SniperArena.BattleMode.Coop, 5);
+		Scenes.Frames(2);
+		Scenes.CentredPlayButton(scroll).SimulateClick();
+		Assert.Equal(SniperArena.GameNames.Map04, SniperArena.gametoload);
+		Assert.Equal("Matchmaking", UnityEngine.SceneManagement.SceneManager.loadingScene);
+	}
+
+	[Fact]
 	public void MouseDragScrollsAndReleaseSnapsToNearestMap()
 	{
 		Begin();
