@@ -5,7 +5,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// The menu scene's link, cameras and navigator, the hire dialog's prefab, one league; hiring open.
+	// The menu scene's link, cameras and navigator, the hire dialog's prefab, one league, a flag and
+	// two avatars; hiring open.
 	public static void BuildMerc()
 	{
 		BuildMenuBase();
@@ -18,6 +19,8 @@ public static partial class Scenes
 		ServerData.MERC_AUTO_PROLONG = 20;
 		ServerData.contract = null;
 		ServerData.mercenary = null;
+		ServerData.flagInfo = new FlagInfo[] { new FlagInfo { name = "US" } };
+		Shop.avatars = new List<ShopItem> { new ShopItem { name = "avatar_0" }, new ShopItem { name = "avatar_1" } };
 		Title.thresholds = new int[] { 100, 200, 300 };
 		Rankpoints.Value = 150;
 		MercContractBtnControl.my_active_mercs = new List<int>();
@@ -37,16 +40,49 @@ public static partial class Scenes
 		return taken;
 	}
 
-	public static MercHireDialog MercDialog(int contractId = 0, int mercId = 0, Action onProlong = null)
+	// A contract button under parent: on a contract row it prolongs the row's contract, with no row
+	// it hires the mercenary whose profile is shown.
+	public static tk2dUIItem ContractButton(Transform parent, RatingPlayerRow row)
 	{
-		MercHireDialog dialog = DialogCamera.Instance.CreateDailog<MercHireDialog>();
-		if (contractId != 0)
+		GameObject button = new GameObject("ContractBtn");
+		button.transform.parent = parent;
+		tk2dUIItem item = button.AddComponent<tk2dUIItem>();
+		button.AddComponent<MercContractBtnControl>().row = row;
+		return item;
+	}
+
+	private static tk2dUIItem s_HireButton;
+
+	// The hire dialog, opened by the contract button of the mercenary's profile page.
+	public static MercHireDialog MercDialog()
+	{
+		if (s_HireButton == null)
 		{
-			dialog.SetProlongContract(contractId, mercId, true, onProlong);
+			s_HireButton = ContractButton(Host.Prefab<ProfileMenuElement>("ProfileMenuElement").transform, null);
+			Frames(1);
 		}
-		dialog.Show();
+		return TapForDialog(s_HireButton);
+	}
+
+	// Taps a contract button; the dialog it opened (the newest under the dialog camera's centre).
+	public static MercHireDialog TapForDialog(tk2dUIItem button)
+	{
+		button.SimulateClick();
 		Frames(3);
-		return dialog;
+		Transform centre = dialogCamera.centerPosition;
+		return centre.GetChild(centre.childCount - 1).GetComponent<MercHireDialog>();
+	}
+
+	// The employer's list of hired mercenaries as the server answers it with these contracts; its rows.
+	public static List<RatingPlayerRow> MyMercRows(params ISFSObject[] contracts)
+	{
+		MenuRatingPersonal panel = Host.Prefab<MenuRatingPersonal>("MyMercs", false,
+			p => RatingPanel(p, MenuRatingPersonal.Type.mercenary, MenuRatingPersonal.Areas.myMercs, false));
+		FramesUntil(() => Requested("MercGetMercs"));
+		SendList("MercGetMercs", -1, contracts);
+		FramesUntil(() => panel.contentgo.activeSelf);
+		Frames(1);
+		return Rows(panel).ConvertAll(go => go.GetComponent<RatingPlayerRow>());
 	}
 
 	public static void PushContract(int progress, int goal, bool squadCup, int goose)
@@ -63,22 +99,14 @@ public static partial class Scenes
 		return panel;
 	}
 
-	// The server hires the player for a squad contract and the panel shows it; then the player, as an
-	// employer, hires merc 77 through the hire dialog.
+	// The player, as an employer, hires merc 77 from the merc's profile page and prolongs contract 12
+	// of merc 78 from its row in the list of hired mercenaries; then the server hires the player for
+	// a squad contract and the panel shows it.
 	public static void RunMerc()
 	{
 		Begin();
 		BuildMerc();
-		Shop.avatars = new List<ShopItem> { new ShopItem { name = "avatar_0" }, new ShopItem { name = "avatar_1" } };
-		Host.Prefab<MenuElements>("ProfileMenu");
-		MercContractInfo panel = MercPanel();
-		PushContract(12345, 20000, true, 0);
-		FramesUntil(() => panel.block.activeSelf);
-		Frames(3);
-		Console.WriteLine("contract panel: " + Texts(panel.gameObject) + " | bar " + panel.progressBar.dimensions.x.ToString("0.0") + " of 200");
-		Console.WriteLine("dialogs: " + string.Join("; ", ShownDialogs()));
-		UnityEngine.Object.FindObjectOfType<MessageGirl02Dialog>().okButton.SimulateClick();
-		Frames(5);
+		ProfileMenuElement.player = 77;
 		MercProfile(77, true, 50, 0);
 		MercHireDialog hire = MercDialog();
 		Console.WriteLine("hire dialog: " + Texts(hire.gameObject));
@@ -87,5 +115,23 @@ public static partial class Scenes
 		Frames(2);
 		Console.WriteLine("sent: " + request + "; active mercs: " + string.Join(",", MercContractBtnControl.my_active_mercs)
 			+ "; employer: " + SAUser.is_employer + "; dialogs left: " + ShownDialogs().Count);
+
+		RatingPlayerRow row = MyMercRows(Put(ContractEntry(12, 78, 300, 0, 2, 5, 1000, 0), "squad_cup", true))[0];
+		MercHireDialog prolong = TapForDialog(row.GetComponentInChildren<MercContractBtnControl>().GetComponent<tk2dUIItem>());
+		MercProfile(78, true, 50, 4);
+		Console.WriteLine("prolong dialog: " + Texts(prolong.gameObject));
+		prolong.button.SimulateClick();
+		request = server.WaitForRequest("MercProlongContract");
+		Frames(2);
+		Console.WriteLine("sent: " + request + "; prolonged contracts: " + string.Join(",", MercContractBtnControl.prolonged_contracts)
+			+ "; row's contract button shown: " + (row.GetComponentInChildren<MercContractBtnControl>() != null));
+
+		Host.Prefab<MenuElements>("ProfileMenu");
+		MercContractInfo panel = MercPanel();
+		PushContract(12345, 20000, true, 0);
+		FramesUntil(() => panel.block.activeSelf);
+		Frames(3);
+		Console.WriteLine("contract panel: " + Texts(panel.gameObject) + " | bar " + panel.progressBar.dimensions.x.ToString("0.0") + " of 200");
+		Console.WriteLine("dialogs: " + string.Join("; ", ShownDialogs()));
 	}
 }

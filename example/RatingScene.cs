@@ -150,7 +150,8 @@ public static partial class Scenes
 		return panel;
 	}
 
-	// The cup block holds its icon, count and medal; the optional parts start hidden.
+	// The cup block holds its icon, count and medal, the progress block the contract button; the
+	// optional parts start hidden.
 	private static void PlayerRow(RatingPlayerRow row)
 	{
 		Under(row.cup, row.cupIcon, row.cupValue, row.veteran);
@@ -158,6 +159,7 @@ public static partial class Scenes
 		Under(row.progress, row.progressBar);
 		row.progress.AddComponent<tk2dUIItem>();
 		row.timeBtn.AddComponent<tk2dUIItem>();
+		ContractButton(row.progress.transform, row);
 		Hide(row.cup, row.veteran.gameObject, row.cost, row.progress, row.timeBtn, row.contracts.gameObject, row.statusIсon.gameObject);
 	}
 

@@ -98,33 +98,44 @@ public class MercTests
 		Assert.Null(Scenes.server.WaitForRequest("MercHire", 300));
 	}
 
+	private static tk2dUIItem ContractButton(RatingPlayerRow row)
+	{
+		return row.progress.transform.Find("ContractBtn").GetComponent<tk2dUIItem>();
+	}
+
 	[Fact]
-	public void ProlongShowsTimeoutWhenTheMercIsOutOtherwiseSendsIt()
+	public void ProlongFromAContractRowShowsTimeoutWhenTheMercIsOutOtherwiseSendsItOnce()
 	{
 		Setup();
-		MercHireDialog dialog = Scenes.MercDialog(55, 77);
+		ISFSObject[] contracts = { Scenes.ContractEntry(55, 77, 300, 0, 2, 5, 1000, 0), Scenes.Put(Scenes.ContractEntry(56, 78, 300, 0, 2, 5, 1000, 0), "squad_cup", true) };
+		List<RatingPlayerRow> rows = Scenes.MyMercRows(contracts);
+		MercHireDialog dialog = Scenes.TapForDialog(ContractButton(rows[0]));
 		Assert.Equal(77, Scenes.server.WaitForRequest("GetPlayerProfile").Params.GetInt("user_id"));
 		Profile(77, false, 50, 4);
 		Assert.Equal("The mercenary has left.", dialog.timeoutText.text);
 		dialog.Hide();
 
-		bool prolonged = false;
-		dialog = Scenes.MercDialog(56, 78, () => prolonged = true);
+		dialog = Scenes.TapForDialog(ContractButton(rows[1]));
 		Profile(78, true, 50, 4);
 		Assert.Equal("Prolong contract", dialog.header.text);
 		// Squad cup and auto-prolong: 1999 * 130 / 100.
 		Assert.Equal("2 598", dialog.costText.text);
 		dialog.button.SimulateClick();
 		Assert.Equal(56, Scenes.server.WaitForRequest("MercProlongContract").Params.GetInt("contract_id"));
-		Assert.True(prolonged);
 		Assert.Equal(new List<int> { 56 }, MercContractBtnControl.prolonged_contracts);
+
+		// The prolonged contract's button hides, and stays hidden when the list is answered again.
+		Scenes.SendList("MercGetMercs", -1, contracts);
+		Transform list = rows[1].transform.parent;
+		Assert.True(Scenes.FramesUntil(() => list.childCount == 4));
+		Scenes.Frames(2);
+		Assert.Equal(new[] { true, false, true, false }, Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => ContractButton(list.GetChild(i).GetComponent<RatingPlayerRow>()).gameObject.activeSelf));
 	}
 
 	[Fact]
 	public void NewContractShowsThePanelAndASecondOneRedrawsIt()
 	{
 		Setup();
-		Shop.avatars = new List<ShopItem> { new ShopItem { name = "avatar_0" }, new ShopItem { name = "avatar_1" } };
 		MenuElements profilePage = Host.Prefab<MenuElements>("ProfileMenu");
 		MercContractInfo panel = Scenes.MercPanel();
 		Assert.False(panel.block.activeSelf);
