@@ -65,7 +65,7 @@ public static class Program
 		reward.PutInt("money_type", (int)Money.MoneyTypes.Crystals);
 		reward.PutInt("value", 50);
 		Scenes.server.Send("OnRatingReward", reward);
-		Scenes.FramesUntil(() => Scenes.ShownDialogs().Count > 0);
+		Scenes.FramesUntil(() => Scenes.ShownDialogs().Exists((string dialog) => dialog.StartsWith("BonusDialog")));
 		Scenes.Frames(5);
 		foreach (string dialog in Scenes.ShownDialogs())
 		{

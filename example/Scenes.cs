@@ -62,7 +62,7 @@ public static partial class Scenes
 		dialogCamera.gameObject.AddComponent<Camera>();
 		List<GameObject> prefabs = dialogCamera.dialogPrefabs;
 		prefabs.Add(Asset<MessageGirl02Dialog>("MessageGirl02Dialog"));
-		prefabs.Add(Asset<MessageGirl02Dialog>("AgreementDialog"));
+		prefabs.Add(Host.Prefab<MessageGirl02Dialog>("AgreementDialog", true, AgreementController).gameObject);
 		prefabs.Add(Asset<YesNoDialog>("YesNoDialog"));
 		prefabs.Add(Asset<YesNoDialog>("UnGooseDialog"));
 		prefabs.Add(Asset<TerritoryBidDialog>("TerritoryBidDialog"));
@@ -80,6 +80,18 @@ public static partial class Scenes
 		Host.Prefab<InfoMenu>("InfoMenu", true).transform.parent = whatsNew.transform;
 		prefabs.Add(whatsNew.gameObject);
 		return dialogCamera;
+	}
+
+	// The agreement dialog's controller: its info panel with the buttons that swap to it and back,
+	// and the dialog's own OK.
+	private static void AgreementController(MessageGirl02Dialog agreement)
+	{
+		Host.Prefab<WhatsNewController>("WhatsNewController", true, delegate(WhatsNewController c)
+		{
+			c.agreementButton.transform.parent = c.dialog.transform;
+			c.closeButton.transform.parent = c.dialogInfo.transform;
+			c.okButton = agreement.okButton;
+		}).transform.parent = agreement.transform;
 	}
 
 	public static GameObject Asset<T>(string name) where T : Component

@@ -16,7 +16,8 @@ public class WhatsNewController : MonoBehaviour
 	public GameObject dialogInfo;
 
 	/// <summary>
-	/// Both handlers only swap which panel is visible; Combine keeps any existing handlers.
+	/// The agreement and close handlers only swap which panel is visible; OK stores the accepted
+	/// agreement. Combine keeps any existing handlers.
 	/// </summary>
 	private void Start()
 	{
@@ -30,6 +31,11 @@ public class WhatsNewController : MonoBehaviour
 		{
 			dialog.SetActive(true);
 			dialogInfo.SetActive(false);
+		});
+		okButton.OnClick = (Action)Delegate.Combine(okButton.OnClick, (Action)delegate
+		{
+			PlayerPrefs.SetString(PlayerPrefsKeys.AGREEMENT, "1");
+			PlayerPrefs.Save();
 		});
 	}
 }

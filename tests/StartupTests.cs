@@ -54,31 +54,21 @@ public class StartupTests : IDisposable
 	}
 
 	[Fact]
-	public void AgreementOpensOnlyWithoutAStoredOneForTheDefaultName()
+	public void AgreementOpensForTheDefaultNameUntilItsOkIsTapped()
 	{
+		SAUser.PLAYER_NAME = "Bob";
+		Start<GameAgreement>();
+		Assert.Empty(Scenes.ShownDialogs());
+
+		SAUser.PLAYER_NAME = "PLAYER";
 		Start<GameAgreement>();
 		Assert.Equal(new[] { "AgreementDialog(Clone): " }, Scenes.ShownDialogs());
 		MessageGirl02Dialog agreement = Scenes.dialogCamera.centerPosition.GetComponentInChildren<MessageGirl02Dialog>();
 		Assert.Equal(DialogBasic.priorityAgreementDialog, agreement.priority);
 		Assert.Equal(-DialogBasic.priorityAgreementDialog, agreement.transform.localPosition.z);
 
-		SAUser.PLAYER_NAME = "Bob";
-		Start<GameAgreement>();
-		Assert.Empty(Scenes.ShownDialogs());
-
-		SAUser.PLAYER_NAME = "PLAYER";
-		PlayerPrefs.SetString(PlayerPrefsKeys.AGREEMENT, "1");
-		PlayerPrefs.Save();
-		Start<GameAgreement>();
-		Assert.Empty(Scenes.ShownDialogs());
-
 		// The agreement button swaps the dialog for the info panel; close swaps back.
-		WhatsNewController controller = Host.Prefab<WhatsNewController>("WhatsNewController", false, delegate(WhatsNewController c)
-		{
-			c.agreementButton.transform.parent = c.dialog.transform;
-			c.closeButton.transform.parent = c.dialogInfo.transform;
-		});
-		Scenes.Frames(1);
+		WhatsNewController controller = agreement.GetComponentInChildren<WhatsNewController>();
 		Assert.False(controller.dialogInfo.activeSelf);
 		controller.agreementButton.SimulateClick();
 		Assert.False(controller.dialog.activeSelf);
@@ -86,6 +76,11 @@ public class StartupTests : IDisposable
 		controller.closeButton.SimulateClick();
 		Assert.True(controller.dialog.activeSelf);
 		Assert.False(controller.dialogInfo.activeSelf);
+
+		// OK accepts the agreement: the next start shows none.
+		agreement.okButton.SimulateClick();
+		Start<GameAgreement>();
+		Assert.Empty(Scenes.ShownDialogs());
 	}
 
 	[Fact]
