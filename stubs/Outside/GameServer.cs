@@ -152,6 +152,9 @@ public class GameServer : IDisposable
 				return;
 			}
 			client.NoDelay = true;
+			// The stream is taken before the client is published: a reconnect or Dispose may close it
+			// before the reader starts.
+			NetworkStream stream = client.GetStream();
 			lock (m_Lock)
 			{
 				if (!m_Running)
@@ -164,16 +167,15 @@ public class GameServer : IDisposable
 				m_Client = client;
 				Monitor.PulseAll(m_Lock);
 			}
-			Thread reader = new Thread(() => ReadLoop(client));
+			Thread reader = new Thread(() => ReadLoop(client, stream));
 			reader.IsBackground = true;
 			reader.Name = "GameServer reader";
 			reader.Start();
 		}
 	}
 
-	private void ReadLoop(TcpClient client)
+	private void ReadLoop(TcpClient client, NetworkStream stream)
 	{
-		NetworkStream stream = client.GetStream();
 		while (true)
 		{
 			ISFSObject msg = SFSWire.Read(stream);
