@@ -377,8 +377,8 @@ namespace UnityEngine
 			if (go != null)
 			{
 				if (go.activeInHierarchy) Deactivate(go);
-				DestroyTree(go, false);
-				DestroyTree(go, true);
+				SendDestroy(go);
+				MarkDestroyed(go);
 				if (go.transform.parent != null) go.transform.SetParentLocal(null);
 				return;
 			}
@@ -405,21 +405,22 @@ namespace UnityEngine
 			o.destroyed = true;
 		}
 
-		// Sends OnDestroy through the whole tree first, then marks it destroyed: as in the engine,
-		// every object of the tree still exists while the tree's OnDestroy messages run.
-		private static void DestroyTree(GameObject go, bool mark)
+		// A destroyed tree gets OnDestroy throughout before MarkDestroyed marks any of it: as in the
+		// engine, every object of the tree still exists while the tree's OnDestroy messages run.
+		private static void SendDestroy(GameObject go)
 		{
-			foreach (Transform child in new List<Transform>(go.transform.children)) DestroyTree(child.gameObject, mark);
+			foreach (Transform child in new List<Transform>(go.transform.children)) SendDestroy(child.gameObject);
 			foreach (Component c in new List<Component>(go.components))
 			{
 				MonoBehaviour b = c as MonoBehaviour;
-				if (!mark && b != null && b.awoken && !b.destroyed && behaviours.Remove(b))
-				{
-					Send(b, "OnDestroy");
-				}
-				if (mark) c.destroyed = true;
+				if (b != null && b.awoken && !b.destroyed && behaviours.Remove(b)) Send(b, "OnDestroy");
 			}
-			if (!mark) return;
+		}
+
+		private static void MarkDestroyed(GameObject go)
+		{
+			foreach (Transform child in new List<Transform>(go.transform.children)) MarkDestroyed(child.gameObject);
+			foreach (Component c in go.components) c.destroyed = true;
 			go.destroyed = true;
 			allObjects.Remove(go);
 			pendingStarts.RemoveAll(delegate(MonoBehaviour b) { return b.gameObject == go; });
