@@ -51,6 +51,12 @@ public static partial class Scenes
 		return item;
 	}
 
+	// The contract button of a contract row (it sits in the row's progress block).
+	public static tk2dUIItem RowContractButton(RatingPlayerRow row)
+	{
+		return row.progress.transform.Find("ContractBtn").GetComponent<tk2dUIItem>();
+	}
+
 	private static tk2dUIItem s_HireButton;
 
 	// The hire dialog, opened by the contract button of the mercenary's profile page.
@@ -117,14 +123,14 @@ public static partial class Scenes
 			+ "; employer: " + SAUser.is_employer + "; dialogs left: " + ShownDialogs().Count);
 
 		RatingPlayerRow row = MyMercRows(Put(ContractEntry(12, 78, 300, 0, 2, 5, 1000, 0), "squad_cup", true))[0];
-		MercHireDialog prolong = TapForDialog(row.GetComponentInChildren<MercContractBtnControl>().GetComponent<tk2dUIItem>());
+		MercHireDialog prolong = TapForDialog(RowContractButton(row));
 		MercProfile(78, true, 50, 4);
 		Console.WriteLine("prolong dialog: " + Texts(prolong.gameObject));
 		prolong.button.SimulateClick();
 		request = server.WaitForRequest("MercProlongContract");
 		Frames(2);
 		Console.WriteLine("sent: " + request + "; prolonged contracts: " + string.Join(",", MercContractBtnControl.prolonged_contracts)
-			+ "; row's contract button shown: " + (row.GetComponentInChildren<MercContractBtnControl>() != null));
+			+ "; row's contract button shown: " + RowContractButton(row).gameObject.activeSelf);
 
 		Host.Prefab<MenuElements>("ProfileMenu");
 		MercContractInfo panel = MercPanel();

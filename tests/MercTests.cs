@@ -98,24 +98,19 @@ public class MercTests
 		Assert.Null(Scenes.server.WaitForRequest("MercHire", 300));
 	}
 
-	private static tk2dUIItem ContractButton(RatingPlayerRow row)
-	{
-		return row.progress.transform.Find("ContractBtn").GetComponent<tk2dUIItem>();
-	}
-
 	[Fact]
 	public void ProlongFromAContractRowShowsTimeoutWhenTheMercIsOutOtherwiseSendsItOnce()
 	{
 		Setup();
 		ISFSObject[] contracts = { Scenes.ContractEntry(55, 77, 300, 0, 2, 5, 1000, 0), Scenes.Put(Scenes.ContractEntry(56, 78, 300, 0, 2, 5, 1000, 0), "squad_cup", true) };
 		List<RatingPlayerRow> rows = Scenes.MyMercRows(contracts);
-		MercHireDialog dialog = Scenes.TapForDialog(ContractButton(rows[0]));
+		MercHireDialog dialog = Scenes.TapForDialog(Scenes.RowContractButton(rows[0]));
 		Assert.Equal(77, Scenes.server.WaitForRequest("GetPlayerProfile").Params.GetInt("user_id"));
 		Profile(77, false, 50, 4);
 		Assert.Equal("The mercenary has left.", dialog.timeoutText.text);
 		dialog.Hide();
 
-		dialog = Scenes.TapForDialog(ContractButton(rows[1]));
+		dialog = Scenes.TapForDialog(Scenes.RowContractButton(rows[1]));
 		Profile(78, true, 50, 4);
 		Assert.Equal("Prolong contract", dialog.header.text);
 		// Squad cup and auto-prolong: 1999 * 130 / 100.
@@ -129,7 +124,7 @@ public class MercTests
 		Transform list = rows[1].transform.parent;
 		Assert.True(Scenes.FramesUntil(() => list.childCount == 4));
 		Scenes.Frames(2);
-		Assert.Equal(new[] { true, false, true, false }, Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => ContractButton(list.GetChild(i).GetComponent<RatingPlayerRow>()).gameObject.activeSelf));
+		Assert.Equal(new[] { true, false, true, false }, Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => Scenes.RowContractButton(list.GetChild(i).GetComponent<RatingPlayerRow>()).gameObject.activeSelf));
 	}
 
 	[Fact]
