@@ -661,9 +661,9 @@ public class MenuRatingPersonal : MonoBehaviour
 				row.ismyself = true;
 			}
 			
-			// Index 100 and the final entry of every response are removed from the list. The
-			// pinned row has already copied its data by this point, so it is unaffected.
-			if (i == 100 || i == sz - 1)
+			// Index 100 is removed from the list, and the final entry once the own entry has been
+			// matched. The pinned row has already copied its data by this point, so it is unaffected.
+			if (i == 100 || (i == sz - 1 && myrateobj != null))
 			{
 				Destroy(go);
 			}

@@ -105,7 +105,8 @@ public class RatingTests
 		Tap(screen.weekbtn);
 		Assert.Equal(1, Count("GetRatings"));
 		Assert.Equal(1, Count("CupGetRatings"));
-		Assert.Equal(2, Scenes.Rows(screen.weekRating).Count);
+		// The player is not in the list, so its last entry keeps its row.
+		Assert.Equal(3, Scenes.Rows(screen.weekRating).Count);
 	}
 
 	[Fact]
