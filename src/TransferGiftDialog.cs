@@ -111,8 +111,8 @@ public class TransferGiftDialog : DialogBasic
 	}
 
 	/// <summary>
-	/// Empty fields become "0", so sending only one currency is allowed. Each amount must be within
-	/// both the gift allowance and the balance.
+	/// Empty fields become "0", so sending only one currency is allowed. Each amount must be from
+	/// zero up to both the gift allowance and the balance.
 	/// </summary>
 	public bool CheckEnteredNumber()
 	{
@@ -135,7 +135,7 @@ public class TransferGiftDialog : DialogBasic
 			SetError("GIFT_ERROR_NOT_NUMBER");
 			return false;
 		}
-		if (int.Parse(dollarsInput.Text) > SAUser.gift_dollars || int.Parse(crystalsInput.Text) > SAUser.gift_crystals || int.Parse(dollarsInput.Text) > Money.Dollars || int.Parse(crystalsInput.Text) > Money.Cry)
+		if (int.Parse(dollarsInput.Text) < 0 || int.Parse(crystalsInput.Text) < 0 || int.Parse(dollarsInput.Text) > SAUser.gift_dollars || int.Parse(crystalsInput.Text) > SAUser.gift_crystals || int.Parse(dollarsInput.Text) > Money.Dollars || int.Parse(crystalsInput.Text) > Money.Cry)
 		{
 			SetError("GIFT_ERROR");
 			return false;

@@ -144,8 +144,9 @@ public class DialogTests
 	{
 		Begin(500, 20);
 		TransferGiftDialog dialog = Scenes.OpenDialog<TransferGiftDialog>();
-		// Dollars 150 is within the balance but above the allowance; crystals 30 the reverse.
-		foreach (string[] c in new[] { new[] { "x", "0", "Enter a number." }, new[] { "0", "1.5", "Enter a number." }, new[] { "150", "0", "Not enough to send." }, new[] { "0", "30", "Not enough to send." } })
+		// Dollars 150 is within the balance but above the allowance; crystals 30 the reverse; -5 is
+		// below zero.
+		foreach (string[] c in new[] { new[] { "x", "0", "Enter a number." }, new[] { "0", "1.5", "Enter a number." }, new[] { "150", "0", "Not enough to send." }, new[] { "0", "30", "Not enough to send." }, new[] { "-5", "0", "Not enough to send." } })
 		{
 			dialog.OffError();
 			dialog.dollarsInput.Text = c[0];
