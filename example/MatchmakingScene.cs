@@ -51,8 +51,8 @@ public static partial class Scenes
 		ContentServer.Register("weaponcamo/3_2", Tex("m21_Desert"), Tex("m21_Forest"), Tex("m21_Urban"));
 		ContentServer.Register("weaponcamo/3_0", Tex("m21_Default"));
 		GameObject rifle = Part("M21_Body", "m21_metal", "WeaponPart");
-		Part("Scope", "m21_scope", null).transform.parent = rifle.transform;
 		Part("Charger", "m21_charger", null).transform.parent = rifle.transform;
+		Part("Scope", "m21_scope", null).transform.parent = rifle.transform;
 		ContentServer.Register("gameweapons/m21", "w-m21", rifle);
 		ContentServer.Register("hands/military", "h-military", Part("Hands_Military", "hands", null));
 		ContentServer.Register("case/case", "c-case", Part("Case", "case", null));

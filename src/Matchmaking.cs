@@ -311,7 +311,7 @@ public class Matchmaking : MonoBehaviour {
 		
 		foreach (Texture2D c in camobundle.tex2D)
 		{
-			if(c != null && c.name.Contains(tuning.name)){
+			if(c != null && tuning != null && c.name.Contains(tuning.name)){
 				current_texture = c;
 				break;
 			}
@@ -322,7 +322,7 @@ public class Matchmaking : MonoBehaviour {
 			// Weapon parts must survive the scene change into the map.
 			DontDestroyOnLoad(go);
 			if(go.tag == "WeaponPart"){
-				Renderer[] rends = go.GetComponentsInChildren<Renderer>();
+				Renderer[] rends = go.GetComponentsInChildren<Renderer>(true);
 				foreach (Renderer rend in rends){
 					if(rend.material != null)
 					{
@@ -338,6 +338,8 @@ public class Matchmaking : MonoBehaviour {
 	}
 
 	void DownloadHands() {
+		WeaponCamoDownloader.Instance.DownloadComplete -= new System.Action(DownloadHands);
+
 		loadingText.text = Localization.GetTranslationForWord(Localization.GetWord("LOADING_GAMEHANDS"));
 		loadingText.Commit();
 		handsLoading.formData = "dir=hands&name=military";
@@ -609,8 +611,6 @@ public class Matchmaking : MonoBehaviour {
 	{
 		weapon.bundleOptions.gameModel = gameobjects;
 		
-		SetupTexture();
-		
 		foreach(GameObject go in weapon.bundleOptions.gameModel){
 			
 			SniperArena.ResetShader(go);
@@ -641,6 +641,8 @@ public class Matchmaking : MonoBehaviour {
 				
 			}
 		}
+		// The camo goes on after the default texture is kept; the parts are inactive by now.
+		SetupTexture();
 		DownloadDefaultCamo();
 	}
 

@@ -120,6 +120,16 @@ public class MatchmakingTests
 	}
 
 	[Fact]
+	public void CamoWithNoTuningOrBundleStillLeadsToTheRoomSearch()
+	{
+		Scenes.Begin();
+		Scenes.BuildMatchmaking();
+		Scenes.mmWeapon.camo_type = 7;
+		Assert.True(Scenes.FramesUntil(delegate { return Scenes.Requested("FindGameRoom"); }));
+		Assert.NotNull(Download("weaponcamo/3_7").error);
+	}
+
+	[Fact]
 	public void AwakeKeepsOnlyTheActiveCamoAndTheWeaponWearsIt()
 	{
 		Scenes.Begin();
@@ -138,5 +148,7 @@ public class MatchmakingTests
 		Assert.Same(Scenes.menuCamo[1], MainTex(rifle));
 		Assert.Same(Scenes.menuCamo[1], MainTex(rifle.transform.Find("Scope").gameObject));
 		Assert.Equal("m21_charger", MainTex(rifle.transform.Find("Charger").gameObject).name);
+		// The texture kept as the weapon's default is the last part's own, taken before the camo.
+		Assert.Equal("m21_scope", Scenes.mmWeapon.noCamoTexture.name);
 	}
 }
