@@ -109,8 +109,9 @@ public class MenuWeaponServiceButtons : MonoBehaviour {
 		
 		switch(btn.buttonType) {
 			case MenuWeaponServiceButton.ButtonType.upgrade:
+				// A pending gift keeps the free install, as in ShowButton.
 				if(menu.item == MenuWeaponService.Items.handle)
-					upgrade.SetCost(menu.GetCurrentHandle().price);
+					upgrade.SetCost(ServerData.GetTuningReward(menu.GetCurrentHandle().tuningGroup, menu.GetCurrentHandle().tuningType) == 0 ? menu.GetCurrentHandle().price : 0);
 			break;
 			
 			case MenuWeaponServiceButton.ButtonType.required:

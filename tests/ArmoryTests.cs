@@ -63,8 +63,12 @@ public class ArmoryTests
 		Scenes.TapEntry(menu, 1);
 		Assert.True(upgrade.yelowSprites.activeSelf);
 		Assert.False(upgrade.greenSprites.activeSelf);
-		// This gift's battles, the battles of the gifts beyond it, and a free install.
-		Assert.Equal("amountText=5 battles left | textWait=INSTALL | valueText=3 | cost=0", Scenes.Texts(upgrade.gameObject));
+		// This gift's battles, the battles of the gifts beyond it, and a free install, also when the
+		// button's text is refreshed.
+		string gifted = "amountText=5 battles left | textWait=INSTALL | valueText=3 | cost=0";
+		Assert.Equal(gifted, Scenes.Texts(upgrade.gameObject));
+		menu.buttons.SetButtonText(upgrade, null);
+		Assert.Equal(gifted, Scenes.Texts(upgrade.gameObject));
 
 		upgrade.button.SimulateClick();
 		Assert.NotNull(Scenes.server.WaitForRequest("BuyTuning"));
