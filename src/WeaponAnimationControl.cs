@@ -85,7 +85,7 @@ public class WeaponAnimationControl : MonoBehaviour
 
     /// <summary>
     /// Uses the first camo texture whose name contains the selected tuning's name. If no name
-    /// matches, tex stays null and that null is set as _MainTex.
+    /// matches, or the camo has no tuning, tex stays null and that null is set as _MainTex.
     /// </summary>
     void SetupTexture()
     {
@@ -106,7 +106,7 @@ public class WeaponAnimationControl : MonoBehaviour
 			LogCallback.Instance.Trace ("selectedcamo == null", string.Empty);
 		}
 			
-        foreach (var t in selectedcamobundle.tex2D)
+        if (selectedcamobundle != null && selectedcamo != null) foreach (var t in selectedcamobundle.tex2D)
             if (t != null && t.name.Contains(selectedcamo.name))
             {
                 tex = t;
@@ -157,7 +157,8 @@ public class WeaponAnimationControl : MonoBehaviour
             if (go.tag == "WeaponSkeleton")
                 rifflePrefabSetupArray[0].skeleton = go;
 
-            ++numberOfParts;
+            if (go.tag == "WeaponPart")
+                ++numberOfParts;
         }
         rifflePrefabSetupArray[0].parts = new GameObject[numberOfParts];
 

@@ -53,6 +53,8 @@ public class RifleTests
 	{
 		Scenes.Begin();
 		Scenes.GameData(1);
+		// Camo 3 has no tuning: the rifle still loads, with no camo texture.
+		Weapons.GetActiveWeapon().camo_type = 3;
 		WeaponAttributes a = Weapons.GetActiveWeapon().attributes;
 		a.zoomFovMin = 0.5; a.zoomNoiseRadiusX = -1; a.shootStun = -2; a.bulletSpeed = -5; a.amount = 7.9; a.damage = -10; a.reloadSpeed = -1; a.armor = -3;
 		GameObject player = Scenes.BuildGame().gameObject;
@@ -69,6 +71,7 @@ public class RifleTests
 		WeaponAnimationControl rifle = player.GetComponentInChildren<WeaponAnimationControl>();
 		Assert.Equal(1, rifle.rifleSetup);
 		Assert.Equal("AWM", rifle.currentRifle.name);
+		Assert.NotNull(rifle.transform.Find("Player_Rifle"));
 
 		// -2.3 floors to -3, which clamps to 0.
 		a.amount = -2.3;
