@@ -66,6 +66,7 @@ public class GameSpecialDevice : MonoBehaviour {
 		worktime = Helmets.GetActiveHelmet().attributes.battery + Weapons.GetActiveWeapon().ir_bonus;
 		proctime = Helmets.GetActiveHelmet().attributes.frequencyTech;
 		workedtime = 0f;
+		vision_finish = false;
 		counterMesh.text = Mathf.Ceil(worktime).ToString();
 		if(worktime == 0) {
 			specialButton.gameObject.SetActive(false);
@@ -157,9 +158,9 @@ public class GameSpecialDevice : MonoBehaviour {
 			specialButton.gameObject.SetActive(false);	
 		}			
 
-		// Holding Space calls this every frame, so the scope toggles repeatedly; the state checks
-		// in On and Off make it a no-op until the current switch finishes.
-		if(SniperArena.inputType == SniperArena.InputType.mouse && tk2dUIManager.Instance.InputEnabled && Input.GetKey(KeyCode.Space)) {
+		// Each press of Space toggles the scope once; the state checks in On and Off ignore a press
+		// until the current switch finishes.
+		if(SniperArena.inputType == SniperArena.InputType.mouse && tk2dUIManager.Instance.InputEnabled && Input.GetKeyDown(KeyCode.Space)) {
 			OnSpecialButtonDown();
 		}
 
@@ -229,6 +230,7 @@ public class GameSpecialDevice : MonoBehaviour {
 		// Only from off, so a press during poweron or poweroff is ignored.
 		if(state == States.off && IsAllowWorking()){			
 			state = States.poweron;
+			vision_finish = false;
 			StartCoroutine("SwitchPower", true);	
 		}	
 	}

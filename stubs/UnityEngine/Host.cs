@@ -23,6 +23,7 @@ namespace UnityEngine
 			Engine.Broadcast("Update");
 			Engine.StepCoroutines();
 			Engine.Broadcast("LateUpdate");
+			Input.EndFrame();
 			Engine.ProcessDestroys();
 			SceneManager.EndOfFrame();
 			Engine.ProcessDestroys();
@@ -112,6 +113,7 @@ namespace UnityEngine
 			Debug.messages.Clear();
 			Input.mousePosition = Vector3.zero;
 			Input.keys.Clear();
+			Input.EndFrame();
 			Application.streamedScenes.Clear();
 			RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
 			RenderSettings.skybox = null;

@@ -25,6 +25,11 @@ namespace UnityEngine
 		public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+
+		// Down in the frame a key is pressed: held now and not at the end of the frame before.
+		private static readonly HashSet<KeyCode> heldBefore = new HashSet<KeyCode>();
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !heldBefore.Contains(key); }
+		internal static void EndFrame() { heldBefore.Clear(); heldBefore.UnionWith(keys); }
 	}
 
 	public static class Random
