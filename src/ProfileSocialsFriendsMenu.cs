@@ -28,7 +28,7 @@ public class ProfileSocialsFriendsMenu : MonoBehaviour
     
     public void On()
     {
-        StartCoroutine(GetItems());
+        StartCoroutine("GetItems");
         // long.MaxValue means no refresh is scheduled. OnGetItems starts Refresh only when this
         // value has been changed.
         updateTime = long.MaxValue;

@@ -30,7 +30,7 @@ public class ProfileSocialsSquadsMenu : MonoBehaviour
     
     public void On()
     {
-        StartCoroutine(GetItems());
+        StartCoroutine("GetItems");
         updateTime = long.MaxValue;
     }
     
