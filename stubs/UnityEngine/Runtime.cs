@@ -24,8 +24,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-
 		// Down in the frame a key is pressed: held now and not at the end of the frame before.
 		private static readonly HashSet<KeyCode> heldBefore = new HashSet<KeyCode>();
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !heldBefore.Contains(key); }
