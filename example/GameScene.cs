@@ -15,7 +15,7 @@ public static partial class Scenes
 	public static void GameData(int weaponType = 15)
 	{
 		string rifle = gameRifles[weaponType];
-		string clips = rifle.TrimEnd('2');
+		string clipPrefix = rifle.TrimEnd('2');
 		Weapon weapon = new Weapon { type = weaponType, camo_type = 2, ir_bonus = 5f };
 		WeaponAttributes a = weapon.attributes;
 		a.fireSpeed = 0.6; a.reloadSpeed = 2; a.zoomInSpeed = 0.5; a.zoomFovMin = 5; a.zoomFovMax = 40; a.zoom = 8;
@@ -64,7 +64,7 @@ public static partial class Scenes
 		Sounds.weapon = new SoundPlayer();
 		foreach (string clip in new string[] { "_shot", "_shot_2", "_shot_3", "_reload", "_reload_magazine" })
 		{
-			Sounds.weapon.sounds.Add(new AudioClip { name = clips + clip });
+			Sounds.weapon.sounds.Add(new AudioClip { name = clipPrefix + clip });
 		}
 		Sounds.game = new SoundPlayer();
 		foreach (string clip in new string[] { "vision_activate", "vision_scan", "vision_finish", "vision_deactivate" })

@@ -32,7 +32,7 @@ public class GUIAlignWithAnchor3 : MonoBehaviour
 		}
 		// The owner's world position is converted into this object's parent space so local
 		// coordinates match.
-		Vector3 vector = base.transform.parent.InverseTransformPoint(owner.transform.position);
-		m_Transform.localPosition = new Vector3(vector.x - bounds.extents.x + bounds.size.x * ownerAnchor.x - localPosition.x, vector.y - bounds.extents.y + bounds.size.y * ownerAnchor.y - localPosition.y, localPosition.z);
+		Vector3 ownerPosition = base.transform.parent.InverseTransformPoint(owner.transform.position);
+		m_Transform.localPosition = new Vector3(ownerPosition.x - bounds.extents.x + bounds.size.x * ownerAnchor.x - localPosition.x, ownerPosition.y - bounds.extents.y + bounds.size.y * ownerAnchor.y - localPosition.y, localPosition.z);
 	}
 }

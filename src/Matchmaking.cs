@@ -62,7 +62,7 @@ public class Matchmaking : MonoBehaviour {
 				ClearWeaponCamo(item.bundleOptions);
 			}else{
 				if(item.bundleOptions.tex2D.Count > 0){
-					for(int i = 0, temp0 = item.bundleOptions.tex2D.Count; i < temp0; i++){
+					for(int i = 0, count = item.bundleOptions.tex2D.Count; i < count; i++){
 						if(item.bundleOptions.tex2D[i] != null){
 							Object.DestroyImmediate(item.bundleOptions.tex2D[i], true);
 						}
@@ -73,7 +73,7 @@ public class Matchmaking : MonoBehaviour {
 		}
 
 		// Menu sounds are destroyed before the game sounds are loaded into the game list.
-		for(int i = 0, temp1 = Sounds.menu.sounds.Count; i < temp1; i++){
+		for(int i = 0, count = Sounds.menu.sounds.Count; i < count; i++){
 			if(Sounds.menu.sounds[i] != null){
 				Object.DestroyImmediate(Sounds.menu.sounds[i], true);
 			}
@@ -84,7 +84,7 @@ public class Matchmaking : MonoBehaviour {
 	void ClearWeaponCamo(Tunings.BundleOptions bundle){
 		// Entries are set to null rather than removed, so the list keeps its length and indexes.
 		// Only textures whose names contain the active camo name survive.
-		for(int i = 0, temp0 = bundle.tex2D.Count; i < temp0; i++){
+		for(int i = 0, count = bundle.tex2D.Count; i < count; i++){
 			if(bundle.tex2D[i] == null){
 				continue;
 			}

@@ -102,8 +102,8 @@ public class MenuMapsScroll : MonoBehaviour
         {
             return;
         }
-        MenuMapElement[] tests = elements[elements.Count / 2 - 1].transform.GetComponentsInChildren<MenuMapElement>();
-        if (tests.Length <= 0)
+        MenuMapElement[] centred = elements[elements.Count / 2 - 1].transform.GetComponentsInChildren<MenuMapElement>();
+        if (centred.Length <= 0)
         {
             return;
         }
@@ -115,22 +115,22 @@ public class MenuMapsScroll : MonoBehaviour
         {
             return;
         }
-        MenuMapElement[] tests = elements[elements.Count / 2 - 1].transform.GetComponentsInChildren<MenuMapElement>();
-        if (tests.Length <= 0)
+        MenuMapElement[] centred = elements[elements.Count / 2 - 1].transform.GetComponentsInChildren<MenuMapElement>();
+        if (centred.Length <= 0)
         {
             return;
         }
         // Bids go to the territory of the centred element.
-        territory_id = tests[0].territory_id;
+        territory_id = centred[0].territory_id;
         dialog = DialogCamera.Instance.CreateDailog<TerritoryBidDialog>();
-        dialog.crystalsMin = tests[0].min_bid;
-        dialog.crystalsMinText.text = tests[0].min_bid.ToString() + " - " + Localization.GetTranslationForWord(Localization.GetWord("TERRITORY_MIN_BID"));
+        dialog.crystalsMin = centred[0].min_bid;
+        dialog.crystalsMinText.text = centred[0].min_bid.ToString() + " - " + Localization.GetTranslationForWord(Localization.GetWord("TERRITORY_MIN_BID"));
         dialog.crystalsText.text = War.territories[territory_id].bid_up.ToString() + " - " + Localization.GetTranslationForWord(Localization.GetWord("TERRITORY_BID"));
         dialog.Show();
 
         // The prefill runs only when the player can afford the minimum bid; otherwise the input
         // stays empty.
-        if(Money.Cry >= tests[0].min_bid)
+        if(Money.Cry >= centred[0].min_bid)
             StartCoroutine("WarTerritoryBid");        
 
         dialog.button.OnClick += delegate
@@ -417,27 +417,27 @@ public class MenuMapsScroll : MonoBehaviour
             elements.Add(maps[0]);
         }
 
-        for (int i1 = 0, max1 = maps.Count; i1 < max1; i1++)
+        for (int i = 0, max = maps.Count; i < max; i++)
         {
-            MenuMapElement e = maps[i1].GetComponent<MenuMapElement>();
-            e.index = i1;
+            MenuMapElement e = maps[i].GetComponent<MenuMapElement>();
+            e.index = i;
         }
-        for (int i1 = 0,max1 = elements.Count; i1 < max1; i1++)
+        for (int i = 0,max = elements.Count; i < max; i++)
         {
             // Each entry is replaced by a fresh clone, so the same prefab listed twice becomes two
             // independent objects; the originals in maps are destroyed just below.
-            elements[i1] = (Transform)Instantiate(elements[i1]);
-            elements[i1].name = elements[i1].name.Replace("(Clone)", string.Empty);
-            elements[i1].parent = this.mapsParent;
+            elements[i] = (Transform)Instantiate(elements[i]);
+            elements[i].name = elements[i].name.Replace("(Clone)", string.Empty);
+            elements[i].parent = this.mapsParent;
             // Clones are stacked top to bottom one spacing apart, with the last original sitting
             // at y 0. Example: 5 maps, spacing 100 gives index 0 at 400, index 4 at 0 and index 9
             // at -500.
-            elements[i1].localPosition = new Vector3(this.maps[0].localPosition.x, i1 * this.mapsoffest_y * -1f + this.mapsoffest_y * (float)(maps.Count - 1), this.maps[0].localPosition.z);
+            elements[i].localPosition = new Vector3(this.maps[0].localPosition.x, i * this.mapsoffest_y * -1f + this.mapsoffest_y * (float)(maps.Count - 1), this.maps[0].localPosition.z);
             // centerPose is the index of the first clone named firstmapname, but a match at index
             // 0 is never taken because 0 also means "not found yet".
-            if (elements[i1].name == this.firstmapname && this.centerPose == 0)
+            if (elements[i].name == this.firstmapname && this.centerPose == 0)
             {
-                this.centerPose = i1;
+                this.centerPose = i;
             }
         }
         // elementscount is cached once; PoseChange rotates the list in place and relies on its
@@ -567,19 +567,19 @@ public class MenuMapsScroll : MonoBehaviour
             this.state = States.moving;
             if (SniperArena.inputType == SniperArena.InputType.mouse)
             {
-                Vector2 vector = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+                Vector2 mousePosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                 this.SetAddSensetivityViaScreen();
                 // A zero positionTouchOnScreen means the drag has just started, so the first frame
                 // only records the position and produces no jump.
                 if (this.positionTouchOnScreen != Vector2.zero)
                 {
-                    this.deltaPosition = this.positionTouchOnScreen - vector;
+                    this.deltaPosition = this.positionTouchOnScreen - mousePosition;
                     this.deltaPosition.x = this.deltaPosition.x * -1f;
                     this.deltaPosition.y = this.deltaPosition.y * -1f;
                     this.input.x = this.deltaPosition.x * this.sensitivity.x * this.addSensitivity.x * this.addSensitivityViaScreen.x;
                     this.input.y = this.deltaPosition.y * this.sensitivity.y * this.addSensitivity.y * this.addSensitivityViaScreen.y;
                 }
-                this.positionTouchOnScreen = vector;
+                this.positionTouchOnScreen = mousePosition;
             }
             else if (SniperArena.inputType == SniperArena.InputType.touch)
             {
@@ -906,29 +906,29 @@ public class MenuMapsScroll : MonoBehaviour
         {
             return;
         }
-        MenuMapElement[] tests = this.elements[this.elements.Count / 2 - 1].transform.GetComponentsInChildren<MenuMapElement>();
-        if (tests.Length <= 0)
+        MenuMapElement[] centred = this.elements[this.elements.Count / 2 - 1].transform.GetComponentsInChildren<MenuMapElement>();
+        if (centred.Length <= 0)
         {
             return;
         }
-        this.warBet.text = tests[0].min_bid.ToString();
-        this.warMaxBet.text = War.territories[tests[0].territory_id].bid_up.ToString();
-        if (tests[0].territory_id > 0)
+        this.warBet.text = centred[0].min_bid.ToString();
+        this.warMaxBet.text = War.territories[centred[0].territory_id].bid_up.ToString();
+        if (centred[0].territory_id > 0)
         {
-            int attack_id = War.territories[tests[0].territory_id].attacker_squad_id;
-            int defence_id = War.territories[tests[0].territory_id].owner_squad_id;
+            int attack_id = War.territories[centred[0].territory_id].attacker_squad_id;
+            int defence_id = War.territories[centred[0].territory_id].owner_squad_id;
 
             // The play button appears only once an attacker is set; until then the lock is shown.
-            tests[0].playButton.gameObject.SetActive(attack_id != 0);
-            tests[0].lockButton.gameObject.SetActive(attack_id == 0);
+            centred[0].playButton.gameObject.SetActive(attack_id != 0);
+            centred[0].lockButton.gameObject.SetActive(attack_id == 0);
 
             attack_hold.text = Localization.GetTranslationForWord(Localization.GetWord("ATTACK_HOLD"));
-            int bid_id = War.territories[tests[0].territory_id].bid_squad_id;
+            int bid_id = War.territories[centred[0].territory_id].bid_squad_id;
 
             if (attack_id != 0)
             {
                 attack_hold.text = Localization.GetTranslationForWord(Localization.GetWord("HOLDS_ATTACK"));
-                bid_squad.text = War.territories[tests[0].territory_id].attacker_squad_name;
+                bid_squad.text = War.territories[centred[0].territory_id].attacker_squad_name;
                 this.bidPlayerText.text = string.Empty;
                 this.bidPlayerValue.text = string.Empty;
             }
@@ -952,13 +952,13 @@ public class MenuMapsScroll : MonoBehaviour
             {
                 bid_squad.text = Localization.GetTranslationForWord(Localization.GetWord("YOUR_SQUAD"));
                 this.bidPlayerText.text = Localization.GetTranslationForWord(Localization.GetWord("MAKE_BET_BY_WHO"));
-                this.bidPlayerValue.text = War.territories[tests[0].territory_id].bid_user_name;
+                this.bidPlayerValue.text = War.territories[centred[0].territory_id].bid_user_name;
             }
             else
             {
-                bid_squad.text = War.territories[tests[0].territory_id].bid_squad_name;
+                bid_squad.text = War.territories[centred[0].territory_id].bid_squad_name;
                 this.bidPlayerText.text = Localization.GetTranslationForWord(Localization.GetWord("MAKE_BET_BY_WHO"));
-                this.bidPlayerValue.text = War.territories[tests[0].territory_id].bid_user_name;
+                this.bidPlayerValue.text = War.territories[centred[0].territory_id].bid_user_name;
             }
             SquadMember you = SAUser.squad_id != 0 ? SAUser.squad.FindMember((int)SAUser.USER_DB_ID) : null;
             // Bidding requires enough rank, no bid already held by this squad, no attacker yet, no
@@ -969,8 +969,8 @@ public class MenuMapsScroll : MonoBehaviour
                 && attack_id == 0
                 && SAUser.squad_id != 0
                 && !SAUser.squad.IsInAllianceWith(defence_id)
-                && Math.Abs(SAUser.squad.cup_2) >= War.territories[tests[0].territory_id].min_cups
-                && !(Math.Abs(SAUser.squad.cup_2) > War.territories[tests[0].territory_id].max_cups)
+                && Math.Abs(SAUser.squad.cup_2) >= War.territories[centred[0].territory_id].min_cups
+                && !(Math.Abs(SAUser.squad.cup_2) > War.territories[centred[0].territory_id].max_cups)
                 );
             
         }
@@ -989,11 +989,11 @@ public class MenuMapsScroll : MonoBehaviour
         }
         // The quest shown belongs to the centred element's map. Map04 is used when that element
         // has no LoadGameButton.
-        LoadGameButton[] tests = this.elements[this.elements.Count / 2 - 1].transform.GetComponentsInChildren<LoadGameButton>();
+        LoadGameButton[] centredButtons = this.elements[this.elements.Count / 2 - 1].transform.GetComponentsInChildren<LoadGameButton>();
         DailyQuest quest;
-        if (tests.Length > 0)
+        if (centredButtons.Length > 0)
         {
-            String str = tests[0].map.ToString();
+            String str = centredButtons[0].map.ToString();
             quest = ServerData.GetActiveQuestForMap(str);
         }
         else

@@ -80,8 +80,8 @@ public class MenuRatingPersonal : MonoBehaviour
 		guicamera = tk2dCamera.Instance;
 		// The top line spans from 272 units left of the screen's right edge, doubled to convert to
 		// sprite dimensions.
-		float right = (guicamera.ScreenExtents.xMax - 272) * 2;
-		lineTop.dimensions = new Vector2(right, lineTop.dimensions.y);
+		float lineWidth = (guicamera.ScreenExtents.xMax - 272) * 2;
+		lineTop.dimensions = new Vector2(lineWidth, lineTop.dimensions.y);
 
 		if (type == Type.personal)
 		{
@@ -427,15 +427,15 @@ public class MenuRatingPersonal : MonoBehaviour
 		for (int i = 0, sz = listCupRating.Count; i < sz; ++i)
 		{
 			CupRating cuprating = listCupRating[i];
-			int flag = cuprating.flag_id;
+			int flagId = cuprating.flag_id;
 			GameObject go = (GameObject)Instantiate(cupratingrowprefab);
 			go.transform.parent = scroll.contentContainer.transform;
 			go.transform.localPosition = new Vector3(0, i * 110 * -1, 0);
 			RatingCupRow row = go.GetComponent<RatingCupRow>();
 
 			row.posemesh.text = (i + 1).ToString();
-			row.flagicon.SetSprite(ServerData.flagInfo[flag].name);
-			row.flagname.text = Localization.GetTranslationForWord(Localization.GetWord(ServerData.flagInfo[flag].name)).ToUpper();
+			row.flagicon.SetSprite(ServerData.flagInfo[flagId].name);
+			row.flagname.text = Localization.GetTranslationForWord(Localization.GetWord(ServerData.flagInfo[flagId].name)).ToUpper();
 			int[] cups = cuprating.cups;
 			if (cups.Length > 0 && cups[0] > 0)
 			{
@@ -454,14 +454,14 @@ public class MenuRatingPersonal : MonoBehaviour
 				row.isFirstPlace = true;
 			}
 			
-			if(flag == SAUser.flag_id && myratecupobj == null)
+			if(flagId == SAUser.flag_id && myratecupobj == null)
 			{
 				myrowinlistgo = go;
 				myratecupobj = cuprating;
 				
 				myratingcup.posemesh.text = (i + 1).ToString();
-				myratingcup.flagicon.SetSprite(ServerData.flagInfo[flag].name);
-				myratingcup.flagname.text = Localization.GetTranslationForWord(Localization.GetWord(ServerData.flagInfo[flag].name)).ToUpper();
+				myratingcup.flagicon.SetSprite(ServerData.flagInfo[flagId].name);
+				myratingcup.flagname.text = Localization.GetTranslationForWord(Localization.GetWord(ServerData.flagInfo[flagId].name)).ToUpper();
 				if (cups.Length > 0 && cups[0] > 0)
 				{
 					myratingcup.cup1.gameObject.SetActive(true);
@@ -515,7 +515,7 @@ public class MenuRatingPersonal : MonoBehaviour
 			row.rankicon.SetSprite(Title.GetImageName(data.GetLong("rpi")));
 			row.flagicon.SetSprite(ServerData.flagInfo[data.GetInt("flag")].name);
 			bool isMerc = data.GetBool("i_m");
-			int left = data.GetInt("ml");
+			int mercLeague = data.GetInt("ml");
 			string nickname = data.GetUtfString("nickname").ToUpper();
 			string team = data.GetUtfString("squad_name").ToUpper();
 			if (team != string.Empty)
@@ -525,7 +525,7 @@ public class MenuRatingPersonal : MonoBehaviour
 			if (isMerc)
 			{
 				// The tag number is 4 minus the "ml" value. For example, ml = 1 shows 3.
-				int contrats = 4 - left;
+				int contrats = 4 - mercLeague;
 				row.nickname.inlineStyling = true;
 				// With inline styling on, ^C followed by eight hex digits sets the colour as
 				// RRGGBBAA. The tag is drawn in one colour and the name switches back to opaque
@@ -1372,9 +1372,9 @@ public class MenuRatingPersonal : MonoBehaviour
 			row.posemesh.color = Color.gray;
 			// contract.start is Unix seconds in UTC. It is converted to local time and formatted
 			// in the current language's culture.
-			System.DateTime nonewTime = new System.DateTime(1970,1,1,0,0,0,0,System.DateTimeKind.Utc);
-			nonewTime = nonewTime.AddSeconds(contract.start).ToLocalTime();
-			row.posemesh.text = string.Format(System.Globalization.CultureInfo.CreateSpecificCulture(Localization.currentLanguage.ToString()), "{0:dd MMM HH:mm}", nonewTime).ToUpper();
+			System.DateTime startTime = new System.DateTime(1970,1,1,0,0,0,0,System.DateTimeKind.Utc);
+			startTime = startTime.AddSeconds(contract.start).ToLocalTime();
+			row.posemesh.text = string.Format(System.Globalization.CultureInfo.CreateSpecificCulture(Localization.currentLanguage.ToString()), "{0:dd MMM HH:mm}", startTime).ToUpper();
 			int cost = 0;
 			// Integer arithmetic truncates the result. For example, cost 250 with commission 15
 			// gives 287, not 287.5.

@@ -334,7 +334,7 @@ public class MenuRatingPersonalControl : MonoBehaviour {
 		if(ServerData.IsMercenary() || ServerData.HasActiveContract()) {
 			previousLeague.SetActive (true);
 			
-			int minutes = 0, seconds = 0, milliseconds = 0;
+			int minutes = 0, seconds = 0, sixtieths = 0;
 			float time = 0f;
 			if (ServerData.mercenary.week_contracts_completed != 0) {
 				// Average seconds per completed contract. Guarded above because
@@ -342,16 +342,15 @@ public class MenuRatingPersonalControl : MonoBehaviour {
 				time = (float)ServerData.mercenary.week_contracts_time / (float)ServerData.mercenary.week_contracts_completed;
 				minutes = (int)(time / 60);
 				seconds = (int)(time % 60);
-				// The third field is the fraction of a second scaled by 60, not true milliseconds.
-				// Example: 125.5 s gives 02:05:30.
-				milliseconds = Mathf.RoundToInt(time % 1 * 60);
+				// The third field is the fraction of a second in sixtieths. Example: 125.5 s gives 02:05:30.
+				sixtieths = Mathf.RoundToInt(time % 1 * 60);
 			}
 
 			string averageTime;
 			// Averages under one second, and weeks with no contracts, show dashes instead of
 			// 00:00.
 			if(minutes == 0 && seconds == 0) { averageTime = Localization.GetTranslationForWord(Localization.GetWord("MERC_WEEK_AVERAGE_TIME_TEXT")) + " ---"; }
-			else { averageTime = Localization.GetTranslationForWord(Localization.GetWord("MERC_WEEK_AVERAGE_TIME_TEXT")) + " " + string.Format("{0:00}", minutes) + ":" + string.Format ("{0:00}", seconds) + ":" + string.Format ("{0:00}", milliseconds); }
+			else { averageTime = Localization.GetTranslationForWord(Localization.GetWord("MERC_WEEK_AVERAGE_TIME_TEXT")) + " " + string.Format("{0:00}", minutes) + ":" + string.Format ("{0:00}", seconds) + ":" + string.Format ("{0:00}", sixtieths); }
 			// Indexes merc_leagues by the mercenary's league, so that league must exist in the
 			// list.
 			string toCompleteContracts = averageTime + "\n" + Localization.GetTranslationForWordIndex("MERC_WEEK_CONTRACTS_TEXT") + " " + ServerData.mercenary.week_contracts_completed + "/" + ServerData.merc_leagues[ServerData.mercenary.league].max_contracts;
@@ -598,14 +597,14 @@ public class MenuRatingPersonalControl : MonoBehaviour {
 		// about once a second, not every frame.
 		if (Mathf.Ceil(Time.time) != oldtime) {
 			oldtime = Mathf.Ceil(Time.time);
-			int tmrecalc = Util.GetUTCUnixTimeSecsLikeInt();
+			int now = Util.GetUTCUnixTimeSecsLikeInt();
 			// Weekly reset: shift now back by the reset day and hour, take the remainder modulo
 			// one week, and subtract it to get the last reset instant. Example: reset day 0 and
 			// hour 0, now = 8 days after epoch, remainder = 1 day, last reset = 7 days, next = 14
 			// days, so 6 days 0 hours remain.
-			int rating_recalc = tmrecalc - (tmrecalc - ServerData.RATING_RECALC_DAY * 3600 * 24 - ServerData.RESTART_TIME_UTC * 3600) % (3600 * 24 * 7);
+			int rating_recalc = now - (now - ServerData.RATING_RECALC_DAY * 3600 * 24 - ServerData.RESTART_TIME_UTC * 3600) % (3600 * 24 * 7);
 			int restart_rating = rating_recalc + 7*24*3600;
-			double time = (double)(restart_rating - tmrecalc);
+			double time = (double)(restart_rating - now);
 			double tm_d = Math.Floor(time/60.0/60.0/24);
 			time -= 60.0 * 60.0 * 24.0 * tm_d;
 			double tm_h = Math.Floor(time/60.0/60.0);

@@ -137,7 +137,7 @@ public class MercContractInfo : MonoBehaviour {
         	int requiredLeftTime = (int)ServerData.merc_leagues[ServerData.mercenary.league].max_time * 60*60;
 			
 			// time to league expires
-        	int needHour = (requiredLeftTime + Util.GetUTCUnixTimeSecsLikeIntDay());
+        	int endTime = (requiredLeftTime + Util.GetUTCUnixTimeSecsLikeIntDay());
 			double diff = ((Util.GetUTCUnixTimeSecsLikeIntDay() - Util.GetUTCUnixTimeSecsLikeInt()) + (double)requiredLeftTime);
 			
 			// time to new mercenary
@@ -154,7 +154,7 @@ public class MercContractInfo : MonoBehaviour {
 			if(secondDiff < diff)
 			{
 				diff = secondDiff;
-				needHour = needWeekTime;
+				endTime = needWeekTime;
 			}
 			
 			// calc timer
@@ -170,7 +170,7 @@ public class MercContractInfo : MonoBehaviour {
 			{
 	            // Under a day, minutes and seconds come from the chosen end time, while hours come
 	            // from diff.
-	            int dif = needHour  - Util.GetUTCUnixTimeSecsLikeInt();
+	            int dif = endTime  - Util.GetUTCUnixTimeSecsLikeInt();
 	            int minutes = ((dif % 3600) / 60);
 	            int seconds = (dif % 60);
 				

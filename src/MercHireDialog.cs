@@ -226,22 +226,22 @@ public class MercHireDialog : DialogBasic
 		int unixTime = Util.GetUTCUnixTimeSecsLikeInt();
 		// Start of the current week: the seconds since the recalc day and restart hour, modulo one
 		// week (604800 s), are subtracted.
-		int num = unixTime - (unixTime - 86400 * ServerData.RATING_RECALC_DAY - ServerData.RESTART_TIME_UTC * 3600) % 604800;
-		int i = num + 604800;
+		int weekStart = unixTime - (unixTime - 86400 * ServerData.RATING_RECALC_DAY - ServerData.RESTART_TIME_UTC * 3600) % 604800;
+		int nextRecalc = weekStart + 604800;
 		// Whole hours left until the next recalculation; for example, 100000 s gives floor(27.7) =
 		// 27.
-		double num2 = i - unixTime;
-		double num3 = Math.Floor(num2 / 60.0 / 60.0);
+		double secondsLeft = nextRecalc - unixTime;
+		double hoursLeft = Math.Floor(secondsLeft / 60.0 / 60.0);
 		// Minutes past the hour, from 0 to 59.
-		double num4 = unixTime % 3600 / 60;
-		if ((double)ServerData.merc_leagues[league_index].min_time > num3)
+		double minutesPastHour = unixTime % 3600 / 60;
+		if ((double)ServerData.merc_leagues[league_index].min_time > hoursLeft)
 		{
 			contentGO.SetActive(false);
 			button.gameObject.SetActive(false);
 			timeoutText.gameObject.SetActive(true);
 			timeoutText.text = Localization.GetTranslationForWord(Localization.GetWord("MERC_HIRE_TIMEOUT_MESSAGE"));
 		}
-		else if (num4 < 60 - ServerData.MERC_FISHING_TIME)
+		else if (minutesPastHour < 60 - ServerData.MERC_FISHING_TIME)
 		{
 			contentGO.SetActive(false);
 			button.gameObject.SetActive(false);
@@ -267,23 +267,23 @@ public class MercHireDialog : DialogBasic
 	/// </summary>
 	public void OnCalcTotalPrice()
 	{
-		int num = 0;
+		int commission = 0;
 		commissionText.text = string.Empty;
 		if (cupOptionTrigger.IsOn || is_cup_enabled)
 		{
-			num += ServerData.MERC_SQUAD_CUP;
+			commission += ServerData.MERC_SQUAD_CUP;
 		}
 		if (Title.GetImageIndex(PlayerProfile.rankpoints) > Title.GetImageIndex(Rankpoints.Value))
 		{
-			num += ServerData.MERC_RANK_DIFF * (Title.GetImageIndex(PlayerProfile.rankpoints) - Title.GetImageIndex(Rankpoints.Value));
+			commission += ServerData.MERC_RANK_DIFF * (Title.GetImageIndex(PlayerProfile.rankpoints) - Title.GetImageIndex(Rankpoints.Value));
 			commissionText.text += Localization.GetTranslationForWord(Localization.GetWord("MERC_HIRE_LOWRANK_COMMISSION"));
 		}
 		if (contract_id != 0)
 		{
-			num += ServerData.MERC_AUTO_PROLONG;
+			commission += ServerData.MERC_AUTO_PROLONG;
 		}
-		int num2 = ServerData.merc_leagues[PlayerProfile.merc_league].cost;
-		total_cost = num2 * (100 + num) / 100;
+		int leagueCost = ServerData.merc_leagues[PlayerProfile.merc_league].cost;
+		total_cost = leagueCost * (100 + commission) / 100;
 		costText.text = total_cost.ToString("n", numberFormatInfo);
 	}
 

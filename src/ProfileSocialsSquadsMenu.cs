@@ -70,7 +70,7 @@ public class ProfileSocialsSquadsMenu : MonoBehaviour
             GameObject go = Instantiate(squadprefab) as GameObject;
             go.transform.parent = scroll.contentContainer.transform;
             go.transform.localPosition = new Vector3(0.0f,counter * 1 * -113.4f, 0.0f);
-            ProfileSocialsSquadsElement gamer = go.GetComponent<ProfileSocialsSquadsElement>();
+            ProfileSocialsSquadsElement row = go.GetComponent<ProfileSocialsSquadsElement>();
 
             string joinandleave = string.Empty;
             // join and leave are seconds since the Unix epoch in UTC, turned into local time for
@@ -92,7 +92,7 @@ public class ProfileSocialsSquadsMenu : MonoBehaviour
             {
                 joinandleave += "...        ";
             }
-            gamer.Init(item.squad_name.ToString(), joinandleave);
+            row.Init(item.squad_name.ToString(), joinandleave);
             counter++;
         }
 

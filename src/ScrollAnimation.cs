@@ -24,13 +24,13 @@ public class ScrollAnimation : MonoBehaviour
         // frames.
         if (scrolling)
         {
-            float b = scroll.Value;
-            b = Mathf.SmoothDamp(b, target, ref velo2, smoothTime);
+            float current = scroll.Value;
+            current = Mathf.SmoothDamp(current, target, ref velo2, smoothTime);
 
-            scroll.SetScrollPercentWithoutEvent(b);
+            scroll.SetScrollPercentWithoutEvent(current);
 
             // Within 0.01 of target it snaps exactly to target and stops scrolling.
-            if (Mathf.Approximately(target, b) || Mathf.Abs(target - b) < 0.01)
+            if (Mathf.Approximately(target, current) || Mathf.Abs(target - current) < 0.01)
             {
                 scrolling = false;
                 scroll.SetScrollPercentWithoutEvent(target);  

@@ -125,10 +125,10 @@ public class WeaponAnimationControl : MonoBehaviour
                 // get the camo.
                 if ((go.GetComponent<Renderer>() != null) && (go.GetComponent<Renderer>().material != null) && !go.name.Contains("Charger"))
                     go.GetComponent<Renderer>().material.SetTexture("_MainTex", tex);
-                GalreNor.Unity.Utils.GameObjectUtil.IterateChildren(go, (go2) =>
+                GalreNor.Unity.Utils.GameObjectUtil.IterateChildren(go, (child) =>
                 {
-                    if ((go2.GetComponent<Renderer>() != null) && (go2.GetComponent<Renderer>().material != null))
-                        go2.GetComponent<Renderer>().material.SetTexture("_MainTex", tex);
+                    if ((child.GetComponent<Renderer>() != null) && (child.GetComponent<Renderer>().material != null))
+                        child.GetComponent<Renderer>().material.SetTexture("_MainTex", tex);
                 }, true);
             }
         }
@@ -233,24 +233,24 @@ public class WeaponAnimationControl : MonoBehaviour
 
         // The "2" variants reuse their base rifle's sound clips. The Rifle lookup below still uses
         // the full name.
-        string r2 = riffle;
+        string soundRifle = riffle;
         if (riffle == "Vyhlop2")
-            r2 = "Vyhlop";
+            soundRifle = "Vyhlop";
         if (riffle == "Barret2")
-            r2 = "Barret";
+            soundRifle = "Barret";
         if (riffle == "PGM2")
-            r2 = "PGM";
+            soundRifle = "PGM";
 
         shotSounds = new AudioClip[3];
-        shotSounds[0] = Sounds.weapon.GetSound(r2 + "_shot");
-        shotSounds[1] = Sounds.weapon.GetSound(r2 + "_shot_2");
-        shotSounds[2] = Sounds.weapon.GetSound(r2 + "_shot_3");
+        shotSounds[0] = Sounds.weapon.GetSound(soundRifle + "_shot");
+        shotSounds[1] = Sounds.weapon.GetSound(soundRifle + "_shot_2");
+        shotSounds[2] = Sounds.weapon.GetSound(soundRifle + "_shot_3");
 
         // Only these rifles load a separate reload clip. The others leave reloadSound as it was.
-        if ((r2 == "AWM") || (r2 == "Cheytac") || (r2 == "L42Enfield") || (r2 == "PGM") || (r2 == "ORSIS") || (r2 == "DSR50"))
-            reloadSound = Sounds.weapon.GetSound(r2 + "_reload");
+        if ((soundRifle == "AWM") || (soundRifle == "Cheytac") || (soundRifle == "L42Enfield") || (soundRifle == "PGM") || (soundRifle == "ORSIS") || (soundRifle == "DSR50"))
+            reloadSound = Sounds.weapon.GetSound(soundRifle + "_reload");
 
-        reloadMagazineSound = Sounds.weapon.GetSound(r2 + "_reload_magazine");
+        reloadMagazineSound = Sounds.weapon.GetSound(soundRifle + "_reload_magazine");
 
         for (int i = 0; i < storage.RiflesArray.Count; i++)
         {
@@ -278,11 +278,11 @@ public class WeaponAnimationControl : MonoBehaviour
             return handsSetupPrefab.prefab;
         return null;
     }
-    GameObject FindRiffleSkeleton(int rS)
+    GameObject FindRiffleSkeleton(int setup)
     {
         foreach (RifflePrefabSetup rifflePrefabSetup in rifflePrefabSetupArray)
         {
-            if (rifflePrefabSetup.rifleSetup == rS)
+            if (rifflePrefabSetup.rifleSetup == setup)
             {
                 currentRps = rifflePrefabSetup;
                 return rifflePrefabSetup.skeleton;
@@ -290,10 +290,10 @@ public class WeaponAnimationControl : MonoBehaviour
         }
         return null;
     }
-    GameObject FindRifflePart(string p)
+    GameObject FindRifflePart(string partName)
     {
         foreach (GameObject rifflePart in currentRps.parts)
-            if (rifflePart.name.Replace("(Clone)", string.Empty).Contains(p))
+            if (rifflePart.name.Replace("(Clone)", string.Empty).Contains(partName))
                 return rifflePart;
         return null;
     }

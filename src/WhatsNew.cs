@@ -12,13 +12,13 @@ public class WhatsNew : MonoBehaviour
 	{
 		get
 		{
-			int num = Convert.ToInt32("89");
+			int build = Convert.ToInt32("89");
 			for (int i = 0; i < 20; i++)
 			{
-				string str = "PATCH_NOTES_" + NativePlugin.GetPlatformName() + "_" + (num - i).ToString() + "_";
-				if (Localization.GetWordUnsafe(str + "1") != null)
+				string prefix = "PATCH_NOTES_" + NativePlugin.GetPlatformName() + "_" + (build - i).ToString() + "_";
+				if (Localization.GetWordUnsafe(prefix + "1") != null)
 				{
-					return str;
+					return prefix;
 				}
 			}
 			return string.Empty;
@@ -27,12 +27,12 @@ public class WhatsNew : MonoBehaviour
 
 	private void Start()
 	{
-		string @string = PlayerPrefs.GetString(PlayerPrefsKeys.LAST_VERSION);
+		string lastVersion = PlayerPrefs.GetString(PlayerPrefsKeys.LAST_VERSION);
 		// Notes show only on an update: a stored version exists and differs. On a fresh install
 		// nothing is shown, but the version is still saved.
-		if (@string.Length > 0 && "0.7.4.89".CompareTo(@string) != 0)
+		if (lastVersion.Length > 0 && "0.7.4.89".CompareTo(lastVersion) != 0)
 		{
-			List<string> list = new List<string>();
+			List<string> notes = new List<string>();
 			string note;
 			int i = 1;
 			// Notes are numbered from 1 and read until the first missing key; empty translations
@@ -46,16 +46,16 @@ public class WhatsNew : MonoBehaviour
 				note = Localization.GetTranslationForWordIndex(LocalizationPrefix + i.ToString());
 				if (note.Length > 0)
 				{
-					list.Add(note);
+					notes.Add(note);
 				}
 				i++;
 			}
-			if (list.Count > 0)
+			if (notes.Count > 0)
 			{
-				MessageGirl02Dialog messageGirl02Dialog = DialogCamera.Instance.CreateDailog<MessageGirl02Dialog>("WhatsNewDialog");
-				messageGirl02Dialog.Show();
-				InfoMenu componentInChildren = messageGirl02Dialog.GetComponentInChildren<InfoMenu>();
-				componentInChildren.LocalizationPrefix = LocalizationPrefix;
+				MessageGirl02Dialog dialog = DialogCamera.Instance.CreateDailog<MessageGirl02Dialog>("WhatsNewDialog");
+				dialog.Show();
+				InfoMenu infoMenu = dialog.GetComponentInChildren<InfoMenu>();
+				infoMenu.LocalizationPrefix = LocalizationPrefix;
 			}
 		}
 		// Saved on every start, so notes appear once per update.

@@ -38,11 +38,11 @@ public class WhatsNewMenuNavigateRequest : MonoBehaviour
 
         findNavigator();
 
-        GameObject temp = Instantiate(menu);
-        temp.transform.parent = navigator.transform;
-        temp.transform.localPosition = Vector3.zero;
+        GameObject menuObject = Instantiate(menu);
+        menuObject.transform.parent = navigator.transform;
+        menuObject.transform.localPosition = Vector3.zero;
 
-        requestMenu = temp.GetComponentInChildren<MenuElements>();
+        requestMenu = menuObject.GetComponentInChildren<MenuElements>();
         requestMenu.background = background;
 
         InfoMenu infoMenu = requestMenu.GetComponentInChildren<InfoMenu>();
