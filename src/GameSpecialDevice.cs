@@ -93,9 +93,9 @@ public class GameSpecialDevice : MonoBehaviour {
 		
 		//fog
 		if(clouds != null) {
-			clouds.material.SetFloat("_AMultiplier",(float)1.0);
-			cloudsAlpha.material.SetFloat("_AMultiplier",(float)1.0);
-			mountains.material.SetFloat("_AMultiplier",(float)1.0);
+			clouds.material.SetFloat("_AMultiplier",1f);
+			cloudsAlpha.material.SetFloat("_AMultiplier",1f);
+			mountains.material.SetFloat("_AMultiplier",1f);
 			mountains.material.renderQueue = 2970;
 		}
 		
@@ -261,7 +261,7 @@ public class GameSpecialDevice : MonoBehaviour {
 		// during the switch.
 		blackScreen.transform.localPosition = new Vector3(blackScreen.transform.localPosition.x, blackScreen.transform.localPosition.y, this.noiseEffect.transform.localPosition.z - 1F);
 		blackScreen.showFlag = true;
-		yield return new WaitForSeconds((float)this.switchTime);
+		yield return new WaitForSeconds(this.switchTime);
 
 
 
@@ -293,7 +293,7 @@ public class GameSpecialDevice : MonoBehaviour {
 				
 			// state becomes on only after the second fade; until then Update neither spends
 			// battery nor reports time.
-			yield return new WaitForSeconds((float)this.switchTime);
+			yield return new WaitForSeconds(this.switchTime);
 			if(GetComponent<GameScopeControl>().InScope()){
 				freeScope.SetActive(false);
 			}
@@ -302,9 +302,9 @@ public class GameSpecialDevice : MonoBehaviour {
 			// changes as the line crosses the screen middle.
 			while(IsAllowWorking())
 			{
-				yield return new WaitForSeconds((float)this.proctime);
+				yield return new WaitForSeconds(this.proctime);
 				this.noiseEffect.AnimateLines();
-				yield return new WaitForSeconds((float)this.noiseEffect.speedtime/2);
+				yield return new WaitForSeconds(this.noiseEffect.speedtime/2);
 				foreach(GameEnemy enemy in this.spawnPoints.GetEnemies()){
 					
 					if(enemy.team == 0 || enemy.team != SAUser.my_team) {
@@ -411,7 +411,7 @@ public class GameSpecialDevice : MonoBehaviour {
 					LogCallback.Instance.Trace("SwitchPower 2", string.Empty);
 			}			
 			
-			yield return new WaitForSeconds((float)this.switchTime);
+			yield return new WaitForSeconds(this.switchTime);
 			// off is set only after the fade, so a press during power-off cannot start the scope
 			// again.
 			this.state = States.off;

@@ -479,7 +479,7 @@ public class Menu : MonoBehaviour
     /// </summary>
     private BonusDialog CreateBonusDialog(string header, string subheader, string getbuttonText, string facebookButtonText)
     {
-        GameObject go = UnityEngine.Object.Instantiate(this.bonusDialogPrefab) as GameObject;
+        GameObject go = UnityEngine.Object.Instantiate(this.bonusDialogPrefab);
         go.transform.parent = GameObject.FindGameObjectWithTag("DialogCamera").GetComponent<DialogCamera>().centerPosition;
         go.transform.localPosition = Vector3.zero;
         BonusDialog dialog = go.GetComponent<BonusDialog>();

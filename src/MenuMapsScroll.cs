@@ -426,13 +426,13 @@ public class MenuMapsScroll : MonoBehaviour
         {
             // Each entry is replaced by a fresh clone, so the same prefab listed twice becomes two
             // independent objects; the originals in maps are destroyed just below.
-            elements[i] = (Transform)Instantiate(elements[i]);
+            elements[i] = Instantiate(elements[i]);
             elements[i].name = elements[i].name.Replace("(Clone)", string.Empty);
             elements[i].parent = this.mapsParent;
             // Clones are stacked top to bottom one spacing apart, with the last original sitting
             // at y 0. Example: 5 maps, spacing 100 gives index 0 at 400, index 4 at 0 and index 9
             // at -500.
-            elements[i].localPosition = new Vector3(this.maps[0].localPosition.x, i * this.mapsoffest_y * -1f + this.mapsoffest_y * (float)(maps.Count - 1), this.maps[0].localPosition.z);
+            elements[i].localPosition = new Vector3(this.maps[0].localPosition.x, i * this.mapsoffest_y * -1f + this.mapsoffest_y * (maps.Count - 1), this.maps[0].localPosition.z);
             // centerPose is the index of the first clone named firstmapname, but a match at index
             // 0 is never taken because 0 also means "not found yet".
             if (elements[i].name == this.firstmapname && this.centerPose == 0)
@@ -649,7 +649,7 @@ public class MenuMapsScroll : MonoBehaviour
         {
             for (int j = 0; j < howmanytimes; j++)
             {
-                this.elements[0].localPosition = new Vector3(this.elements[0].localPosition.x, this.elements[0].localPosition.y - this.mapsoffest_y * (float)this.elementscount, this.elements[0].localPosition.z);
+                this.elements[0].localPosition = new Vector3(this.elements[0].localPosition.x, this.elements[0].localPosition.y - this.mapsoffest_y * this.elementscount, this.elements[0].localPosition.z);
                 Transform tmpfirst = this.elements[0];
                 for (int k = 0; k < this.elementscount - 1; k++)
                 {
@@ -662,7 +662,7 @@ public class MenuMapsScroll : MonoBehaviour
         {
             for (int i = 0; i < howmanytimes; i++)
             {
-                this.elements[this.elementscount - 1].localPosition = new Vector3(this.elements[this.elementscount - 1].localPosition.x, this.elements[this.elementscount - 1].localPosition.y + this.mapsoffest_y * (float)this.elementscount, this.elements[this.elementscount - 1].localPosition.z);
+                this.elements[this.elementscount - 1].localPosition = new Vector3(this.elements[this.elementscount - 1].localPosition.x, this.elements[this.elementscount - 1].localPosition.y + this.mapsoffest_y * this.elementscount, this.elements[this.elementscount - 1].localPosition.z);
                 Transform tmpfirst = this.elements[this.elementscount - 1];
                 for (int k = this.elementscount - 1; k > 0; k--)
                 {

@@ -216,7 +216,7 @@ public class MenuRatingPersonal : MonoBehaviour
 		for (int i = 0, sz = squads.Count; i < sz; ++i)
 		{
 			Squad squad = squads[i];
-			GameObject go = (GameObject)Instantiate(squadratingrowprefab);
+			GameObject go = Instantiate(squadratingrowprefab);
 			go.transform.parent = scroll.contentContainer.transform;
 			// Rows stack downward 110 units apart, so row i sits at y = -110 * i. For example, i =
 			// 3 gives y = -330.
@@ -373,7 +373,7 @@ public class MenuRatingPersonal : MonoBehaviour
 		for (int i = 0, sz = squads.Count; i < sz; ++i)
 		{
 			Squad squad = squads[i];
-			GameObject go = (GameObject)Instantiate(squadratingrowprefab);
+			GameObject go = Instantiate(squadratingrowprefab);
 			go.transform.parent = scroll.contentContainer.transform;
 			go.transform.localPosition = new Vector3(0, i * 110 * -1, 0);
 			RatingSquadRow row = go.GetComponent<RatingSquadRow>();
@@ -428,7 +428,7 @@ public class MenuRatingPersonal : MonoBehaviour
 		{
 			CupRating cuprating = listCupRating[i];
 			int flagId = cuprating.flag_id;
-			GameObject go = (GameObject)Instantiate(cupratingrowprefab);
+			GameObject go = Instantiate(cupratingrowprefab);
 			go.transform.parent = scroll.contentContainer.transform;
 			go.transform.localPosition = new Vector3(0, i * 110 * -1, 0);
 			RatingCupRow row = go.GetComponent<RatingCupRow>();
@@ -505,8 +505,8 @@ public class MenuRatingPersonal : MonoBehaviour
 		
 		for (int i = 0, sz = ratingarray.Size(); i < sz; ++i)
 		{
-			ISFSObject data = (ISFSObject)ratingarray.GetSFSObject(i);
-			GameObject go = (GameObject)Instantiate(ratingrowprefab);
+			ISFSObject data = ratingarray.GetSFSObject(i);
+			GameObject go = Instantiate(ratingrowprefab);
 			go.transform.parent = scroll.contentContainer.transform;
 			go.transform.localPosition = new Vector3(0, i * 110 * -1, 0);
 			RatingPlayerRow row = go.GetComponent<RatingPlayerRow>();
@@ -557,7 +557,7 @@ public class MenuRatingPersonal : MonoBehaviour
 				// cup. It is never shown for goose avatars.
 				if (cup5 != 0 && goose == 0)
 				{
-					newCup = (GameObject)(GameObject)Instantiate(row.veteran.gameObject, row.veteran.transform.position, row.veteran.transform.rotation, row.cup.transform);
+					newCup = (GameObject)Instantiate(row.veteran.gameObject, row.veteran.transform.position, row.veteran.transform.rotation, row.cup.transform);
 					newCup.GetComponent<tk2dSprite>().SetSprite("Cup_5");
 					if (drawMedal && goose == 0)
 					{
@@ -624,7 +624,7 @@ public class MenuRatingPersonal : MonoBehaviour
 						myrating.cup.gameObject.SetActive(true);
 						if (cup5 != 0 && goose == 0)
 						{
-							newCup = (GameObject)(GameObject)Instantiate(myrating.veteran.gameObject, myrating.veteran.transform.position, myrating.veteran.transform.rotation, myrating.cup.transform);
+							newCup = (GameObject)Instantiate(myrating.veteran.gameObject, myrating.veteran.transform.position, myrating.veteran.transform.rotation, myrating.cup.transform);
 							newCup.GetComponent<tk2dSprite>().SetSprite("Cup_5");
 							if (drawMedal && goose == 0)
 							{
@@ -729,8 +729,8 @@ public class MenuRatingPersonal : MonoBehaviour
 		
 		for (int i = 0, sz = ratingarray.Size(); i < sz; ++i)
 		{
-			ISFSObject data = (ISFSObject)ratingarray.GetSFSObject(i);
-			GameObject go = (GameObject)Instantiate(ratingrowprefab);
+			ISFSObject data = ratingarray.GetSFSObject(i);
+			GameObject go = Instantiate(ratingrowprefab);
 			go.transform.parent = scroll.contentContainer.transform;
 			go.transform.localPosition = new Vector3(0, i * 110 * -1, 0);
 			RatingPlayerRow row = go.GetComponent<RatingPlayerRow>();
@@ -858,8 +858,8 @@ public class MenuRatingPersonal : MonoBehaviour
 		
 		for (int i = 0, sz = ratingarray.Size(); i < sz; ++i)
 		{
-			ISFSObject data = (ISFSObject)ratingarray.GetSFSObject(i);
-			GameObject go = (GameObject)Instantiate(ratingrowprefab);
+			ISFSObject data = ratingarray.GetSFSObject(i);
+			GameObject go = Instantiate(ratingrowprefab);
 			go.transform.parent = scroll.contentContainer.transform;
 			go.transform.localPosition = new Vector3(0, i * 110 * -1, 0);
 			RatingPlayerRow row = go.GetComponent<RatingPlayerRow>();
@@ -1344,7 +1344,7 @@ public class MenuRatingPersonal : MonoBehaviour
 		for (int i = 0, sz = contracts.Count; i < sz; ++i)
 		{
 			Contract contract = contracts[i];
-			GameObject go = (GameObject)Instantiate(ratingrowprefab);
+			GameObject go = Instantiate(ratingrowprefab);
 			go.transform.parent = scroll.contentContainer.transform;
 			go.transform.localPosition = new Vector3(0, i * 110 * -1, 0);
 			RatingPlayerRow row = go.GetComponent<RatingPlayerRow>();
@@ -1388,7 +1388,7 @@ public class MenuRatingPersonal : MonoBehaviour
 				// cost of 500 gives 200. Every other result shows the full cost.
 				if (contract.result == -1)
 				{
-					cost = (int)(progress * (float)contract.cost);
+					cost = (int)(progress * contract.cost);
 				}
 				else
 				{

@@ -604,7 +604,7 @@ public class MenuRatingPersonalControl : MonoBehaviour {
 			// days, so 6 days 0 hours remain.
 			int rating_recalc = now - (now - ServerData.RATING_RECALC_DAY * 3600 * 24 - ServerData.RESTART_TIME_UTC * 3600) % (3600 * 24 * 7);
 			int restart_rating = rating_recalc + 7*24*3600;
-			double time = (double)(restart_rating - now);
+			double time = restart_rating - now;
 			double tm_d = Math.Floor(time/60.0/60.0/24);
 			time -= 60.0 * 60.0 * 24.0 * tm_d;
 			double tm_h = Math.Floor(time/60.0/60.0);

@@ -192,7 +192,7 @@ public class MenuWeaponServiceButton : MonoBehaviour {
 					spinLight = this.MenuLights.transform.Find("FX_Spin/FX_SpinLight");
 				}
 				if (spinLight != null) {
-					((Animation) spinLight.GetComponent<Animation>()).Play ("SpinLight_rotate");
+					spinLight.GetComponent<Animation>().Play ("SpinLight_rotate");
 				}
 				
 			} else MenuNotEnoughMoney.Instance.NotEnoughDollars();
@@ -206,7 +206,7 @@ public class MenuWeaponServiceButton : MonoBehaviour {
 					spinLight = this.MenuLights.transform.Find("FX_Spin/FX_SpinLight");
 				}
 				if (spinLight != null) {
-					((Animation) spinLight.GetComponent<Animation>()).Play ("SpinLight_rotate");
+					spinLight.GetComponent<Animation>().Play ("SpinLight_rotate");
 				}
 			} else MenuNotEnoughMoney.Instance.NotEnoughCrystals();
 		}

@@ -134,7 +134,7 @@ public class MercContractInfo : MonoBehaviour {
 			oldtime = Mathf.Ceil(Time.time);
 
         	// League max_time is in hours; e.g. 48 gives 172800 seconds.
-        	int requiredLeftTime = (int)ServerData.merc_leagues[ServerData.mercenary.league].max_time * 60*60;
+        	int requiredLeftTime = ServerData.merc_leagues[ServerData.mercenary.league].max_time * 60*60;
 			
 			// time to league expires
         	int endTime = (requiredLeftTime + Util.GetUTCUnixTimeSecsLikeIntDay());

@@ -234,7 +234,7 @@ public class MercHireDialog : DialogBasic
 		double hoursLeft = Math.Floor(secondsLeft / 60.0 / 60.0);
 		// Minutes past the hour, from 0 to 59.
 		double minutesPastHour = unixTime % 3600 / 60;
-		if ((double)ServerData.merc_leagues[league_index].min_time > hoursLeft)
+		if (ServerData.merc_leagues[league_index].min_time > hoursLeft)
 		{
 			contentGO.SetActive(false);
 			button.gameObject.SetActive(false);

@@ -71,7 +71,7 @@ public class ProfileSocialsFriendsMenu : MonoBehaviour
         int counter = 0;
         foreach (SquadMember item in PlayerProfile.invited_members)
         {
-            GameObject go = Instantiate(friendprefab) as GameObject;
+            GameObject go = Instantiate(friendprefab);
             go.transform.parent = scroll.contentContainer.transform;
             // Rows stack downward 113.4 units apart, so the third row (counter 2) sits at y =
             // -226.8.

@@ -67,7 +67,7 @@ public class ProfileSocialsSquadsMenu : MonoBehaviour
         int counter = 0;
         foreach (SquadHistory item in PlayerProfile.squad_history)
         {
-            GameObject go = Instantiate(squadprefab) as GameObject;
+            GameObject go = Instantiate(squadprefab);
             go.transform.parent = scroll.contentContainer.transform;
             go.transform.localPosition = new Vector3(0.0f,counter * 1 * -113.4f, 0.0f);
             ProfileSocialsSquadsElement row = go.GetComponent<ProfileSocialsSquadsElement>();

@@ -47,7 +47,7 @@ public class ServerSelectController : MonoBehaviour
 		int i = 0;
 		foreach (KeyValuePair<int, ServerConnectionData> pair in m_Servers)
 		{
-			GameObject row = (GameObject)Instantiate(rowPrefab.gameObject);
+			GameObject row = Instantiate(rowPrefab.gameObject);
 			row.transform.parent = content;
 			row.transform.localPosition = new Vector3(0f, -i * rowHeight, 0f);
 			row.SetActive(true);
