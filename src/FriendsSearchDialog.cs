@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FriendsSearchDialog : DialogBasic
@@ -67,13 +66,13 @@ public class FriendsSearchDialog : DialogBasic
 
 	private void Awake()
 	{
-		// Combine keeps any handlers already on the button; the back button hides itself so it
+		// += keeps any handlers already on the button; the back button hides itself so it
 		// cannot be clicked again during the hide.
-		m_BackButton.OnClick = (Action)Delegate.Combine(m_BackButton.OnClick, (Action)delegate
+		m_BackButton.OnClick += delegate
 		{
 			Hide();
 			m_BackButton.gameObject.SetActive(false);
-		});
+		};
 	}
 
 	public override void Show()

@@ -52,13 +52,13 @@ public class MercHireDialog : DialogBasic
 	private void Awake()
 	{
 		m_BackButton.gameObject.SetActive(true);
-		// Combine keeps any handlers already on the back button.
-		m_BackButton.OnClick = (Action)Delegate.Combine(m_BackButton.OnClick, (Action)delegate
+		// += keeps any handlers already on the back button.
+		m_BackButton.OnClick += delegate
 		{
 			Hide();
 			m_BackButton.gameObject.SetActive(false);
-		});
-		button.OnClick = (Action)Delegate.Combine(button.OnClick, new Action(OnHireMerc));
+		};
+		button.OnClick += OnHireMerc;
 		// Unsubscribed in OnDestroy, so the shared link does not keep calling a destroyed dialog.
 		SocketServerLink.Instance.OnGetMyMercs += OnGetMyMercs;
 		cupOptionTrigger.OnToggle += OnToggle;

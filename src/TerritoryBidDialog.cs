@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class TerritoryBidDialog : DialogBasic
@@ -71,11 +70,11 @@ public class TerritoryBidDialog : DialogBasic
 	private void Awake()
 	{
 		m_BackButton.gameObject.SetActive(true);
-		m_BackButton.OnClick = (Action)Delegate.Combine(m_BackButton.OnClick, (Action)delegate
+		m_BackButton.OnClick += delegate
 		{
 			Hide();
 			m_BackButton.gameObject.SetActive(false);
-		});
+		};
 	}
 
 	public override void Show()

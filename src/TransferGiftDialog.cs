@@ -75,11 +75,11 @@ public class TransferGiftDialog : DialogBasic
 	private void Awake()
 	{
 		m_BackButton.gameObject.SetActive(true);
-		m_BackButton.OnClick = (Action)Delegate.Combine(m_BackButton.OnClick, (Action)delegate
+		m_BackButton.OnClick += delegate
 		{
 			Hide();
 			m_BackButton.gameObject.SetActive(false);
-		});
+		};
 	}
 
 	public override void Show()

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class WhatsNewController : MonoBehaviour
@@ -17,25 +16,25 @@ public class WhatsNewController : MonoBehaviour
 
 	/// <summary>
 	/// The agreement and close handlers only swap which panel is visible; OK stores the accepted
-	/// agreement. Combine keeps any existing handlers.
+	/// agreement. += keeps any existing handlers.
 	/// </summary>
 	private void Start()
 	{
 		dialogInfo.SetActive(false);
-		agreementButton.OnClick = (Action)Delegate.Combine(agreementButton.OnClick, (Action)delegate
+		agreementButton.OnClick += delegate
 		{
 			dialog.SetActive(false);
 			dialogInfo.SetActive(true);
-		});
-		closeButton.OnClick = (Action)Delegate.Combine(closeButton.OnClick, (Action)delegate
+		};
+		closeButton.OnClick += delegate
 		{
 			dialog.SetActive(true);
 			dialogInfo.SetActive(false);
-		});
-		okButton.OnClick = (Action)Delegate.Combine(okButton.OnClick, (Action)delegate
+		};
+		okButton.OnClick += delegate
 		{
 			PlayerPrefs.SetString(PlayerPrefsKeys.AGREEMENT, "1");
 			PlayerPrefs.Save();
-		});
+		};
 	}
 }

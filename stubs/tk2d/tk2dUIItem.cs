@@ -9,8 +9,7 @@ public struct tk2dUITouch
 
 public class tk2dUIItem : MonoBehaviour
 {
-	// A field, not an event: callers assign it with Delegate.Combine.
-	public Action OnClick;
+	public event Action OnClick;
 
 	public event Action OnDown;
 	public event Action OnRelease;
