@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Writes the translation of key into the text mesh on this object, again when the language
-/// changes. Disable it to set the text by hand.
+/// Writes the translation of key into the text mesh on this object, again on
+/// Localization.OnRefresh. Disable it to set the text by hand.
 /// </summary>
 public class LocalizationTextMesh : MonoBehaviour
 {

@@ -749,7 +749,7 @@ public class MenuMapsScroll : MonoBehaviour
             int h = val / 100;
             int m = val % 100;
             // The first entry later today is taken: the same hour with a later minute, or a later
-            // hour (compared directly: a ratio to hourNow fails in hour 0).
+            // hour.
             if (h == hourNow && m > minuteNow)
             {
                 match_time = val;
