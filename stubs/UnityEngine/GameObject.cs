@@ -15,19 +15,13 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name) : this(name, false)
-		{
-			Engine.allObjects.Add(this);
-		}
-
-		// Built inactive-silent (by Instantiate and the prefab hook): registered by the builder.
-		internal GameObject(string name, bool silent)
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_Transform = new Transform();
 			m_Transform.gameObjectRaw = this;
 			components.Add(m_Transform);
-			if (silent) Engine.allObjects.Add(this);
+			Engine.allObjects.Add(this);
 		}
 
 		public Transform transform { get { return m_Transform; } }

@@ -34,7 +34,7 @@ namespace UnityEngine
 		// before the tree is activated, as a loaded prefab has its values before Awake.
 		public static T Prefab<T>(string name = null, bool asset = false, Action<T> setup = null) where T : Component
 		{
-			GameObject go = new GameObject(name ?? typeof(T).Name, true);
+			GameObject go = new GameObject(name ?? typeof(T).Name);
 			go.activeSelfRaw = false;
 			T main = (T)go.AddComponentSilently(typeof(T));
 			foreach (Component c in new List<Component>(go.components))
@@ -69,7 +69,7 @@ namespace UnityEngine
 					if (f.GetValue(owner) != null) continue;
 					bool isGo = ft == typeof(GameObject);
 					if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || path.Contains(ft) || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))) continue;
-					GameObject child = new GameObject(f.Name, true);
+					GameObject child = new GameObject(f.Name);
 					child.activeSelfRaw = true;
 					child.transform.SetParentLocal(owner.transform);
 					if (isGo)
@@ -82,8 +82,7 @@ namespace UnityEngine
 					}
 					else
 					{
-						Component created = child.AddComponentSilently(ft);
-						f.SetValue(owner, created);
+						f.SetValue(owner, child.AddComponentSilently(ft));
 						foreach (Component c in new List<Component>(child.components))
 						{
 							List<Type> sub = new List<Type>(path);

@@ -121,7 +121,7 @@ namespace UnityEngine
 
 		private static GameObject CreateTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			GameObject go = new GameObject(src.name, true);
+			GameObject go = new GameObject(src.name);
 			go.tag = src.tag;
 			go.layer = src.layer;
 			go.activeSelfRaw = src.activeSelf;
