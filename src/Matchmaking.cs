@@ -51,14 +51,13 @@ public class Matchmaking : MonoBehaviour {
 			}
 		}
 
-		Weapon activeWeapon = Weapons.GetActiveWeapon();
-		weapon = activeWeapon;
+		weapon = Weapons.GetActiveWeapon();
 
 		foreach (Tunings.TuningBundle item in Tunings.tuningsbundle) {
 			// The active weapon's camo bundle keeps only its current camo textures. Every other
 			// bundle is destroyed and emptied. Passing true to DestroyImmediate is what allows
 			// assets to be destroyed.
-			if(item.itemType == activeWeapon.type){
+			if(item.itemType == weapon.type){
 				ClearWeaponCamo(item.bundleOptions);
 			}else{
 				if(item.bundleOptions.tex2D.Count > 0){

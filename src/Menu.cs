@@ -18,10 +18,6 @@ public class Menu : MonoBehaviour
     public MenuRatingPersonal mercMyMercs;
     public MenuRatingPersonal mercMyContracts;
 
-    public Menu()
-    {
-    }
-
     private void Awake()
     {
         // Caps the menu at 30 frames per second. It is set in Awake so the cap is in place before

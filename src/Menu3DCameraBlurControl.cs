@@ -5,7 +5,4 @@ using UnityEngine;
 /// </summary>
 public class Menu3DCameraBlurControl : MonoBehaviour
 {
-    public Menu3DCameraBlurControl()
-    {
-    }
 }

@@ -194,7 +194,7 @@ public class MenuRatingPersonal : MonoBehaviour
 	/// </summary>
 	public void Reset()
 	{
-		List<GameObject> children = new List<GameObject>();;
+		List<GameObject> children = new List<GameObject>();
 		foreach(Transform child in scroll.contentContainer.transform) children.Add(child.gameObject);
 		children.ForEach(child => Destroy(child));
 		

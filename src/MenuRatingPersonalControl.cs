@@ -628,8 +628,8 @@ public class MenuRatingPersonalControl : MonoBehaviour {
 					// unit, hence the division by 1000.
 					long timestamp = Util.GetUTCUnixTimeMSecs() - War.server_time_delta;
 					int time_to_end = (int)((ServerData.t_season_end - timestamp) / 1000);
-					int left_days = time_to_end / 1 / 60 / 60 / 24;
-					int left_hours = time_to_end / 1 / 60 / 60 - left_days * 24;
+					int left_days = time_to_end / 60 / 60 / 24;
+					int left_hours = time_to_end / 60 / 60 - left_days * 24;
 					// With zero whole hours left the label shows "< N days 1 hour" so the last
 					// partial hour does not read as zero.
 					if (left_hours == 0) {

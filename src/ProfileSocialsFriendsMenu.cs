@@ -75,7 +75,7 @@ public class ProfileSocialsFriendsMenu : MonoBehaviour
             go.transform.parent = scroll.contentContainer.transform;
             // Rows stack downward 113.4 units apart, so the third row (counter 2) sits at y =
             // -226.8.
-            go.transform.localPosition = new Vector3(0.0f,counter * 1 * -113.4f, 0.0f);
+            go.transform.localPosition = new Vector3(0.0f,counter * -113.4f, 0.0f);
             ProfileSocialsFriendsElement gamer = go.GetComponent<ProfileSocialsFriendsElement>();
             gamer.Init(item.name);
             counter++;

@@ -69,7 +69,7 @@ public class ProfileSocialsSquadsMenu : MonoBehaviour
         {
             GameObject go = Instantiate(squadprefab);
             go.transform.parent = scroll.contentContainer.transform;
-            go.transform.localPosition = new Vector3(0.0f,counter * 1 * -113.4f, 0.0f);
+            go.transform.localPosition = new Vector3(0.0f,counter * -113.4f, 0.0f);
             ProfileSocialsSquadsElement row = go.GetComponent<ProfileSocialsSquadsElement>();
 
             string joinandleave = string.Empty;

@@ -4,10 +4,6 @@ public class ProgressPair : MonoBehaviour
 {
     public GameObject[] otherRewardPairs;
     
-    public ProgressPair()
-    {
-    }
-    
     /// <summary>
     /// Hides every other pair before showing this one, so only one pair is visible at a time.
     /// </summary>
